@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace F16WGainWPF
+{
+    /// <summary>
+    /// Application entry
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
