@@ -14,18 +14,11 @@ namespace ConfigPlugin
     /// Hosts a property grid for the configuration; pubStart must run before any descriptor or
     /// editor formats a number, since they all read pubNumberFormatInfo.
     /// </summary>
-    public class CConfigControl : System.Windows.Forms.UserControl
+    public partial class CConfigControl : System.Windows.Forms.UserControl
     {
         #region Vars
 
-        /// <summary>
-        /// Shared by every descriptor and editor in the plugin, so it stays null until pubStart has
-        /// run once.
-        /// </summary>
-        public static NumberFormatInfo pubNumberFormatInfo;
-
         private System.Windows.Forms.PropertyGrid prvConfigTree;
-        private System.ComponentModel.Container components = null;
 
         CConfigParams prvConfigParams;
         ArrayList prvOwnerList;
@@ -41,15 +34,13 @@ namespace ConfigPlugin
 
 		#region Overriden methods		
 
-        public CConfigControl(CConfigParams parConfigParams, ArrayList parOwnerList, ArrayList parGlobalObjectList, CReleaseHelper parReleaseHelper)
+        public CConfigControl(CConfigParams parConfigParams, ArrayList parOwnerList, ArrayList parGlobalObjectList, CReleaseHelper parReleaseHelper) : this()
         {
             prvControlCreated = false;
             prvConfigParams = parConfigParams;
             prvGlobalObjectList = parGlobalObjectList;
             prvOwnerList = parOwnerList;
             prvReleaseHelper = parReleaseHelper;
-
-            InitializeComponent();
 
             prvControlCreated = true;
         }
@@ -119,56 +110,5 @@ namespace ConfigPlugin
 
         #endregion
 
-        #region Private stuff
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null)
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
-        }
-
-        #region Designer generated code
-        /// <summary>
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.prvConfigTree = new System.Windows.Forms.PropertyGrid();
-            this.SuspendLayout();
-            // 
-            // prvConfigTree
-            // 
-            this.prvConfigTree.CommandsVisibleIfAvailable = true;
-            this.prvConfigTree.LargeButtons = false;
-            this.prvConfigTree.LineColor = System.Drawing.SystemColors.ScrollBar;
-            this.prvConfigTree.Location = new System.Drawing.Point(0, 0);
-            this.prvConfigTree.Name = "prvConfigTree";
-            this.prvConfigTree.PropertySort = System.Windows.Forms.PropertySort.NoSort;
-            this.prvConfigTree.Size = new System.Drawing.Size(736, 168);
-            this.prvConfigTree.TabIndex = 2;
-            this.prvConfigTree.Text = "propertyGrid1";
-            this.prvConfigTree.ViewBackColor = System.Drawing.SystemColors.Control;
-            this.prvConfigTree.ViewForeColor = System.Drawing.SystemColors.ControlText;
-            // 
-            // CConfigControl
-            // 
-            this.Controls.Add(this.prvConfigTree);
-            this.Name = "CConfigControl";
-            this.ResumeLayout(false);
-
-        }
-        #endregion
-
-        #endregion Private stuff
     }
 }

@@ -15,7 +15,7 @@ namespace ConfigPlugin
     /// describing itself through ICustomTypeDescriptor. Parameter changes from outside arrive
     /// through IConfigNotificator.
     /// </summary>
-    public class CConfigControl : System.Windows.Forms.UserControl, 
+    public partial class CConfigControl : System.Windows.Forms.UserControl, 
                                   System.ComponentModel.ICustomTypeDescriptor, 
                                   ConfigPluginTypes.IConfigNotificator
     {
@@ -538,7 +538,7 @@ namespace ConfigPlugin
                     // longer. Logger parameter k is stored at slot k + 1, with pubCount = k. For
                     // example, 4 logger parameters fill slots 1 to 4.
                     int locParameterNumber = locFullSectionInfo.pubParameterNumber + 1;
-                    locFullSectionInfo.pubParameter_Info = new ConfigPluginTypes.FullParameter_Info[locParameterNumber];
+                    locFullSectionInfo.pubParameter_Info = new FullParameter_Info[locParameterNumber];
                     locFullSectionInfo.pubCount = locCount;
                     if ( locFullSectionInfo.pubSectionType == "indexable")
                     {
