@@ -1805,7 +1805,9 @@ namespace ConfigPlugin
                 }
                 locCount++;
             }
-                // Reassigning SelectedObject makes the grid query GetProperties again.
+                // Clearing and reassigning SelectedObject makes the grid query GetProperties again;
+                // a grid given the object it already shows may keep its old rows.
+                prvSectionPropertyGrid.SelectedObject = null;
                 prvSectionPropertyGrid.SelectedObject = this;
         }
 
