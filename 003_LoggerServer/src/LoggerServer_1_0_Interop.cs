@@ -693,7 +693,7 @@ namespace LoggerServer
 	[ComSourceInterfaces("LoggerServer.IReflectionEvents\0\0")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport()]
-	public class CRealTimeLoggerClass : IRealTimeLogger, CRealTimeLogger, LoggerServer.IReflectionEvents_Event
+	public partial class CRealTimeLoggerClass : IRealTimeLogger, CRealTimeLogger, LoggerServer.IReflectionEvents_Event
 	{
 		/// <summary>
 		/// Extern InternalCall members have no managed body. The runtime forwards each call to the
