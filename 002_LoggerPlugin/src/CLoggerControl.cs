@@ -191,8 +191,8 @@ namespace LoggerPlugin
 
                 // The label text is written only when it changes, which avoids a repaint for
                 // repeated identical status reports.
-                if (prvStatusLabels[locEvent.pubChannelNumber].Text != "Device stautus: " + locEvent.pubChannelInfo)
-                    prvStatusLabels[locEvent.pubChannelNumber].Text = "Device stautus: " + locEvent.pubChannelInfo;
+                if (prvStatusLabels[locEvent.pubChannelNumber].Text != "Device status: " + locEvent.pubChannelInfo)
+                    prvStatusLabels[locEvent.pubChannelNumber].Text = "Device status: " + locEvent.pubChannelInfo;
             }
 		}
 
