@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using LoggerPlugin;
 using LoggerPluginTypes;
@@ -77,14 +76,6 @@ namespace Tests {
 			prvPlugin.GetMenu()[0].MenuItems[parItem].PerformClick();
 		}
 
-		private static void prvPump(int parMilliseconds) {
-			DateTime locEnd = DateTime.Now.AddMilliseconds(parMilliseconds);
-			while (DateTime.Now < locEnd) {
-				Application.DoEvents();
-				Thread.Sleep(20);
-			}
-		}
-
 		[Fact]
 		public void BuildsAMeterPerLineWithTheRecordersNamesModesAndTriggerLevels() {
 			List<VuMeter> locMeters = prvMeters();
@@ -114,7 +105,7 @@ namespace Tests {
 			prvMenu(3);
 			prvMenu(1);
 			prvRecorder.Start();
-			prvPump(800);
+			pubPump(800);
 			List<VuMeter> locMeters = prvMeters();
 			Assert.Equal("Sales desk", prvShown(locMeters[1], "prvLineName"));
 			Assert.Equal("VOX", prvShown(locMeters[2], "prvLineMode"));
@@ -170,7 +161,7 @@ namespace Tests {
 			VuMeter locMeter = prvMeters()[4];
 			foreach (string locMode in new[] { "DISABLE", "Ext", "complex", "bogus" }) {
 				locEvents.pubVoxModeEvent(new VoxModeEventArgs(1, 0, locMode));
-				prvPump(100);
+				pubPump(100);
 				locShown.Add((string) prvShown(locMeter, "prvLineMode"));
 			}
 			Assert.Equal(new[] { "OFF", "EXT", "CMP", "" }, locShown);

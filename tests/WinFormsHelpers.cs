@@ -16,6 +16,17 @@ namespace Tests {
 		}
 
 		/// <summary>
+		/// Lets the control's queued work (BeginInvoke, timers) run for a while.
+		/// </summary>
+		public static void pubPump(int parMilliseconds) {
+			DateTime locEnd = DateTime.Now.AddMilliseconds(parMilliseconds);
+			while (DateTime.Now < locEnd) {
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		/// <summary>
 		/// Runs parAction, answering the first form of type T that it opens with parAnswer.
 		/// </summary>
 		public static void pubAnswerDialog<T>(Action parAction, Action<T> parAnswer) where T : Form {

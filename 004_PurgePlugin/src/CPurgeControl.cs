@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using PurgePluginTypes;
+using Common;
 using ConfigPluginTypes;
 
 namespace PurgePlugin

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Diagnostics;
 
+using Common;
 using ConfigPluginTypes;
 using PurgePluginTypes;
 
