@@ -174,7 +174,7 @@ namespace Tests {
 			prvStart(new NoLinesOnChannel1(prvAdapter));
 			Assert.Equal(4, prvMeters().Count);
 			prvMenu(3);
-			Assert.Equal(1, ((TabControl) prvControl.Controls.Find("prvTabControl", false)[0]).TabPages.Count);
+			Assert.Single(((TabControl) prvControl.Controls.Find("prvTabControl", false)[0]).TabPages);
 		}
 
 		[Fact]
