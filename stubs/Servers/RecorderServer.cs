@@ -13,6 +13,10 @@ namespace Servers {
 	public class RecorderServer : CRealTimeLogger {
 		private const int prvChannels = 2;
 		private readonly ILoggerConfig prvConfig;
+		/// <summary>
+		/// The purge drives' figures are the purge server's.
+		/// </summary>
+		private readonly PurgeServer prvPurge;
 		private readonly List<string> prvLines;
 		private readonly double[] prvLevels;
 		private readonly string[] prvNames, prvModes;
@@ -32,6 +36,7 @@ namespace Servers {
 
 		public RecorderServer(ILoggerConfig parConfig) {
 			prvConfig = parConfig;
+			prvPurge = new PurgeServer(parConfig);
 			prvLines = Storage.pubLineSections(parConfig);
 			prvLevels = new double[prvLines.Count];
 			prvNames = new string[prvLines.Count];
@@ -253,33 +258,24 @@ namespace Servers {
 			return prvNames[prvLineIndex(ChannelNumber, LineNumber)];
 		}
 
-		private List<string> prvPurgeDrives() {
-			List<string> locDrives = new List<string>();
-			foreach (string locLine in prvLines)
-				if (!locDrives.Contains(Storage.pubStoragePath(prvConfig, locLine)))
-					locDrives.Add(Storage.pubStoragePath(prvConfig, locLine));
-			return locDrives;
-		}
-
 		public int GetPurgeDrivesNumber() {
-			return prvPurgeDrives().Count;
+			return prvPurge.pubGetPurgeDrivesNumber();
 		}
 
 		public string GetPurgeDriveName(int parPurgeDriveNumber) {
-			return prvPurgeDrives()[parPurgeDriveNumber];
+			return prvPurge.pubGetStoragePathSettingName(parPurgeDriveNumber);
 		}
 
 		public int GetPurgeDriveUsedSpace(int parPurgeDriveNumber) {
-			return (int) (Storage.pubUsedBytes(GetPurgeDriveName(parPurgeDriveNumber)) / Storage.pubMegaByte);
+			return prvPurge.pubGetPurgeDriveUsedSpace(parPurgeDriveNumber);
 		}
 
 		public int GetPurgeDriveFreeSpace(int parPurgeDriveNumber) {
-			DriveInfo locDrive = Storage.pubDrive(GetPurgeDriveName(parPurgeDriveNumber));
-			return locDrive == null ? -1 : (int) (locDrive.AvailableFreeSpace / Storage.pubMegaByte);
+			return prvPurge.pubGetPurgeDriveFreeSpace(parPurgeDriveNumber);
 		}
 
 		public int GetLineUsedSpace(int parChannelNumber, int parLineNumber) {
-			return (int) (Storage.pubUsedBytes(Storage.pubLineFolder(prvConfig, prvLines[prvLineIndex(parChannelNumber, parLineNumber)])) / Storage.pubMegaByte);
+			return prvPurge.pubGetLineUsedSpace(0, prvLineIndex(parChannelNumber, parLineNumber));
 		}
 	}
 }
