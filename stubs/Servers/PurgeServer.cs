@@ -104,9 +104,10 @@ namespace Servers {
 		/// The MaxMegaBytes of the drive's lines, added up.
 		/// </summary>
 		public int pubGetAllocSpace(int parDriveNumber) {
-			int locSpace = 0;
-			for (int locLine = 0; locLine < pubGetPurgeLinesNumber(); locLine++)
-				if (pubGetLineStoragePathSettingName(0, locLine) == pubGetStoragePathSettingName(parDriveNumber))
+			int locSpace = 0, locLines = pubGetPurgeLinesNumber();
+			string locDrive = pubGetStoragePathSettingName(parDriveNumber);
+			for (int locLine = 0; locLine < locLines; locLine++)
+				if (pubGetLineStoragePathSettingName(0, locLine) == locDrive)
 					locSpace += pubGetLineAllocSpace(0, locLine);
 			return locSpace;
 		}

@@ -49,7 +49,7 @@ namespace Servers {
 		}
 
 		/// <summary>
-		/// Reads a line's name, mode and trigger level; true when one of them changed.
+		/// Reads a line's name, mode and trigger level; tells for each of the three whether it changed.
 		/// </summary>
 		private bool[] prvReadLine(int parLine) {
 			string locName = prvConfig.GetParameterValue(prvLines[parLine], "ChannelName");
