@@ -110,6 +110,28 @@ namespace Tests {
 			Assert.Equal("Harbour", prvSummary("system", 0, "Site Name"));
 		}
 
+		[Fact]
+		public void AnOffDBmValueIsSavedAndShownAsOff() {
+			prvShowSection("Line01");
+			prvEditor("AGC Level, dBm").SetValue(prvControl, "no");
+			prvSave.PerformClick();
+			Assert.Equal("no", prvServer.GetParameterValue("Line01", "AgcLevel"));
+			Assert.Equal("no", prvEditor("AGC Level, dBm").GetValue(prvControl));
+		}
+
+		[Fact]
+		public void AfterReloadEverySummaryRowShowsAndChoosesItsSection() {
+			pubFind<Button>(prvControl, "prvReloadButton").PerformClick();
+			ComboBox locCombo = pubFind<ComboBox>(prvControl, "prvSectionComboBox");
+			DataGrid locSystem = pubFind<DataGrid>(prvControl, "system");
+			DataGrid locLines = pubFind<DataGrid>(prvControl, "Line");
+			Assert.Equal(new[] { 1, 8 }, new[] { locSystem.VisibleRowCount, locLines.VisibleRowCount });
+			locLines.CurrentCell = new DataGridCell(2, 0);
+			Assert.Equal("Line03", locCombo.SelectedItem);
+			locSystem.CurrentCell = new DataGridCell(0, 1);
+			Assert.Equal("system", locCombo.SelectedItem);
+		}
+
 		private static IEnumerable prvItems(GridItem parItem) {
 			yield return parItem;
 			foreach (GridItem locChild in parItem.GridItems)

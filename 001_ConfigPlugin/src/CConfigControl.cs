@@ -371,10 +371,6 @@ namespace ConfigPlugin
                         locCount1++;
                     }
                     
-                    DataView locDataView = new DataView(locDataTable);
-                    locDataView.AllowNew = false;
-                    locDataView.AllowDelete = false;
-                    
                     DataGridTableStyle locDataGridTableStyle = new DataGridTableStyle();
                     locDataGridTableStyle.HeaderForeColor = System.Drawing.SystemColors.ControlText;
                     locDataGridTableStyle.MappingName = locSectionName;
@@ -384,7 +380,6 @@ namespace ConfigPlugin
                     DataGrid locDataGrid = new System.Windows.Forms.DataGrid();
                     locDataGrid.Name = locSectionName;
                     locDataGrid.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {locDataGridTableStyle});
-                    locDataGrid.DataSource = locDataView;
                     locDataGrid.CaptionVisible = false;
                     locDataGrid.SelectionBackColor = System.Drawing.SystemColors.ActiveCaption;
                     locDataGrid.SelectionForeColor = System.Drawing.SystemColors.ActiveCaptionText;
@@ -504,6 +499,22 @@ namespace ConfigPlugin
                         locCount1++;
                     }
                     locDataTable.Rows.Add( locDataRow);
+                }
+                locCount++;
+            }
+
+            // Each new grid is bound once its table is filled: Mono's DataGrid, bound before the
+            // first row is added once the window exists, loses that row and its current cell.
+            locCount = 0;
+            while ( locCount < prvSectionNumber)
+            {
+                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                if ( locFullSectionInfo.pubSummaryDataGrid != null && locFullSectionInfo.pubSummaryDataGrid.DataSource == null)
+                {
+                    DataView locDataView = new DataView(locFullSectionInfo.pubSummaryDataTable);
+                    locDataView.AllowNew = false;
+                    locDataView.AllowDelete = false;
+                    locFullSectionInfo.pubSummaryDataGrid.DataSource = locDataView;
                 }
                 locCount++;
             }

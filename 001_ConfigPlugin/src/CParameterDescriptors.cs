@@ -172,8 +172,15 @@ namespace ConfigPlugin {
 		public bool pubDisable;
 		public string pubDisableString;
 
+		/// <summary>
+		/// An off word sets the value off, as the constructor does; a number sets the value.
+		/// </summary>
 		public override void pubSetCurrentValue(string parParamValue) {
-			prvCurrentValue = float.Parse(parParamValue, CConfigControl.pubNumberFormatInfo);
+			pubDisable = parParamValue == "disable" || parParamValue == "no" || parParamValue == "off";
+			if (pubDisable)
+				pubDisableString = parParamValue;
+			else
+				prvCurrentValue = float.Parse(parParamValue, CConfigControl.pubNumberFormatInfo);
 		}
 
 		/// <summary>
