@@ -218,6 +218,34 @@ namespace LoggerServer
 			add { add_LevelArray(value); }
 			remove { remove_LevelArray(value); }
 		}
+
+		/// <summary>
+		/// Dispose runs this through reflection: every sink still advised is unadvised by its
+		/// cookie and the connection point released, as the remove_ methods do for the last sink.
+		/// A finalizer must not throw, so a failing server call is ignored.
+		/// </summary>
+		~IReflectionEvents_EventProvider()
+		{
+			System.Threading.Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint != null)
+				{
+					foreach (LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper in m_aEventSinkHelpers)
+						m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				m_ConnectionPoint = null;
+				m_aEventSinkHelpers = null;
+				System.Threading.Monitor.Exit(this);
+			}
+		}
 	}
 
 	public partial class CRealTimeLoggerClass
