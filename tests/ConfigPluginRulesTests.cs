@@ -1,6 +1,10 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using CommonTypes;
 using ConfigControlSettingsNmSp;
 using ConfigPlugin;
@@ -68,7 +72,7 @@ namespace Tests {
 			SectionSettings locSection = (SectionSettings) locDefaults.pubSections[locDefaults.pubFindSection("system")];
 			((ParameterSettings) locSection.pubParameters[locSection.pubFindParameter("timezone")]).pubEnable = false;
 			locSection.pubFindParameter("MinDiskFreeSpace");
-			locDefaults.pubFindSection("Line");
+			((SectionSettings) locDefaults.pubSections[locDefaults.pubFindSection("Line")]).pubFindParameter("Mode");
 			locDefaults.pubWriteSettings();
 			File.Move("ConfigControlSettings.xml", "ConfigControlSettings.def");
 
@@ -82,6 +86,65 @@ namespace Tests {
 			Assert.Equal(2, locRead.pubSections.Count);
 			Assert.True(((ParameterSettings) locReadSection.pubParameters[0]).pubEnable);
 			Assert.Equal("MinDiskFreeSpace", ((ParameterSettings) locReadSection.pubParameters[1]).pubName);
+			Assert.Single(((SectionSettings) locRead.pubSections[1]).pubParameters);
+		}
+
+		[Fact]
+		public void TwoChoiceParametersWithOneAliasGetTheirOwnEnums() {
+			EnumParameterDescriptor.CreateEnumBuilder();
+			ArrayList locValues = new ArrayList { "vox", "continuous" };
+			EnumParameterDescriptor locFirst = new EnumParameterDescriptor("Mode", "vox", "vox", locValues, locValues);
+			EnumParameterDescriptor locSecond = new EnumParameterDescriptor("Mode", "continuous", "vox", locValues, locValues);
+			Assert.NotEqual(locFirst.PropertyType, locSecond.PropertyType);
+			Assert.Equal(1, locSecond.GetValue(null));
+		}
+
+		/// <summary>
+		/// What the property grid hands a drop-down editor: the descriptor, and a service that
+		/// shows the editor's control (here: notes the names of its parts).
+		/// </summary>
+		private class EditorHost : ITypeDescriptorContext, IWindowsFormsEditorService {
+			private readonly PropertyDescriptor prvDescriptor;
+			public readonly List<string> pubShown = new List<string>();
+
+			public EditorHost(PropertyDescriptor parDescriptor) { prvDescriptor = parDescriptor; }
+			public IContainer Container { get { return null; } }
+			public object Instance { get { return null; } }
+			public PropertyDescriptor PropertyDescriptor { get { return prvDescriptor; } }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public object GetService(Type parType) { return parType == typeof(IWindowsFormsEditorService) ? this : null; }
+			public void CloseDropDown() { }
+			public DialogResult ShowDialog(Form parForm) { return DialogResult.None; }
+			public void DropDownControl(Control parControl) {
+				foreach (Control locPart in parControl.Controls)
+					pubShown.Add(locPart.Name);
+			}
+
+			public object pubEdit(System.Drawing.Design.UITypeEditor parEditor, object parValue) {
+				return parEditor.EditValue(this, this, parValue);
+			}
+		}
+
+		[Fact]
+		public void NumberEditorsOpenOnOpenLimitsAndOnHexValues() {
+			FloatParameterDescriptor locFloat = new FloatParameterDescriptor("A", "1.5", "0", "", "", "1");
+			Assert.Equal(1.5m, new EditorHost(locFloat).pubEdit(new FloatDropDownEditor(), locFloat.GetValue(null)));
+			OffOnIntegerParameterDescriptor locHex = new OffOnIntegerParameterDescriptor("A", "ab", "0", "255", "0", true, true);
+			Assert.Equal("ab", new EditorHost(locHex).pubEdit(new OffOnIntegerDropDownEditor(), locHex.GetValue(null)));
+		}
+
+		[Fact]
+		public void EditorsShowTheOffBoxOnlyWhereTheValueMaySwitchOff() {
+			EditorHost locOffOn = new EditorHost(new OffOnIntegerParameterDescriptor("A", "5", "3", "10", "0", false, false));
+			locOffOn.pubEdit(new OffOnIntegerDropDownEditor(), "5");
+			EditorHost locTime = new EditorHost(new HMTimeParameterDescriptor("A", "08:30", "00:00", "HH:mm", false));
+			locTime.pubEdit(new DateTimeDropDownEditor(), "08:30");
+			Assert.DoesNotContain("prvDisableCheckBox", locOffOn.pubShown);
+			Assert.DoesNotContain("prvDisableCheckBox", locTime.pubShown);
+			EditorHost locOffOnSwitchable = new EditorHost(new OffOnIntegerParameterDescriptor("A", "5", "3", "10", "0", false, true));
+			locOffOnSwitchable.pubEdit(new OffOnIntegerDropDownEditor(), "5");
+			Assert.Contains("prvDisableCheckBox", locOffOnSwitchable.pubShown);
 		}
 
 		[Fact]

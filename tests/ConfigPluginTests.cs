@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ConfigPlugin;
 using ConfigPluginTypes;
@@ -144,6 +145,9 @@ namespace Tests {
 			prvShowSection("Line02");
 			PropertyGrid locGrid = pubFind<PropertyGrid>(prvControl, "prvSectionPropertyGrid");
 			GridItem locRoot = (GridItem) typeof(PropertyGrid).GetField("root_grid_item", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(locGrid);
+			locGrid.SelectedGridItem = prvItems(locRoot).Cast<GridItem>().First(parItem => parItem.Label == "Line" && parItem.GridItemType == GridItemType.Category);
+			locGrid.ContextMenu.MenuItems[0].PerformClick();
+			Assert.False(prvSave.Enabled);
 			locGrid.SelectedGridItem = prvItems(locRoot).Cast<GridItem>().First(parItem => parItem.Label == "Mode");
 			pubAnswerDialog<CopyToSections>(() => locGrid.ContextMenu.MenuItems[0].PerformClick(), parDialog => {
 				ListBox locList = pubFind<ListBox>(parDialog, "prvSectionList");
@@ -171,6 +175,24 @@ namespace Tests {
 			prvPlugin.ReleasePlugin();
 			Assert.Contains("<pubEnable>false</pubEnable>", File.ReadAllText("ConfigControlSettings.xml"));
 			Assert.Null(prvSummary((CConfigControl) prvPlugin.GetControl(), "Site Name"));
+		}
+
+		[Fact]
+		public void ASectionHiddenFromTheSummaryIsStillEditedAndTheRestShowsAfterARestart() {
+			pubAnswerDialog<SummaryTableConfigForm>(() => prvPlugin.GetMenu()[0].MenuItems[0].PerformClick(), parDialog => {
+				pubFind<TreeView>(parDialog, "prvSummaryTableConfigTreeView").Nodes[0].Checked = false;
+				parDialog.Close();
+			});
+			prvShowSection("system");
+			prvEditor("Log Days").SetValue(prvControl, 10);
+			Assert.Equal("640", prvEditor("Log Size, Kb").GetValue(prvControl));
+			Assert.True(prvSave.Enabled);
+			prvPlugin.ReleasePlugin();
+			CPlugin locPlugin = new CPlugin();
+			locPlugin.pubSetLoggerConfigInterface(prvServer);
+			DataGrid locLines = pubFind<DataGrid>((CConfigControl) locPlugin.GetControl(), "Line");
+			Assert.Equal(8, ((DataView) locLines.DataSource).Count);
+			locPlugin.ReleasePlugin();
 		}
 
 		private string prvSummary(CConfigControl parControl, string parAlias) {
@@ -246,6 +268,56 @@ namespace Tests {
 			Assert.Equal("Recorder", prvSummary("system", 0, "Site Name"));
 			prvPlugin.CheckControl();
 			Assert.Equal("Harbour", prvSummary("system", 0, "Site Name"));
+		}
+
+		[Fact]
+		public void AnEventFromAnotherThreadIsAppliedOnTheControlsThread() {
+			DataTable locTable = ((DataView) pubFind<DataGrid>(prvControl, "system").DataSource).Table;
+			int locChangedOn = -1;
+			locTable.ColumnChanged += (parSender, parEvent) => locChangedOn = Thread.CurrentThread.ManagedThreadId;
+			ArrayList locChanged = new ArrayList { new Parameter_Value(0, 3, "Harbour") };
+			Thread locThread = new Thread(() => prvPlugin.pubNewConfigurationEvent(new ConfigurationEventArgs(prvServer.GetConfigurationID(), "CFG000002", locChanged)));
+			locThread.Start();
+			while (locThread.IsAlive)
+				pubPump(20);
+			Assert.Equal("Harbour", prvSummary("system", 0, "Site Name"));
+			Assert.Equal(Thread.CurrentThread.ManagedThreadId, locChangedOn);
+		}
+
+		/// <summary>
+		/// The configuration service as the host hands it on, refusing each save while pubRefuse.
+		/// </summary>
+		private class RefusingConfig : ILoggerConfig {
+			private readonly ILoggerConfig prvConfig;
+			public bool pubRefuse = true;
+
+			public RefusingConfig(ILoggerConfig parConfig) { prvConfig = parConfig; }
+			public bool WasStarted() { return prvConfig.WasStarted(); }
+			public string GetConfigurationID() { return prvConfig.GetConfigurationID(); }
+			public int GetSectionNumber() { return prvConfig.GetSectionNumber(); }
+			public SectionInfo GetSectionInfo(int parSectionCount) { return prvConfig.GetSectionInfo(parSectionCount); }
+			public Parameter_Info GetParameter_Info(int parSectionCount, int parParameterCount) { return prvConfig.GetParameter_Info(parSectionCount, parParameterCount); }
+			public Parameter_Info GetParameter_InfoByName(string parSectionName, string parParameterName) { return prvConfig.GetParameter_InfoByName(parSectionName, parParameterName); }
+			public int GetDependencyNumber() { return prvConfig.GetDependencyNumber(); }
+			public Dependency_Info GetDependency_Info(int parDependencyCount) { return prvConfig.GetDependency_Info(parDependencyCount); }
+			public string GetParameterValue(string parSectionName, string parParameterName) { return prvConfig.GetParameterValue(parSectionName, parParameterName); }
+			public bool SetParameterValue(string parSectionName, string parParameterName, string parParameterValue) { return !pubRefuse && prvConfig.SetParameterValue(parSectionName, parParameterName, parParameterValue); }
+			public bool SetParameterValues(ArrayList parParameterValues) { return !pubRefuse && prvConfig.SetParameterValues(parParameterValues); }
+			public bool SetParameterValues1(ArrayList parParameterValues) { return !pubRefuse && prvConfig.SetParameterValues1(parParameterValues); }
+		}
+
+		[Fact]
+		public void ARefusedSaveLeavesTheChangesUnsavedForTheNextSave() {
+			RefusingConfig locConfig = new RefusingConfig(prvServer);
+			prvControl.pubSetLoggerConfigInterface(locConfig);
+			prvShowSection("Line03");
+			prvEditor("Max Mega Bytes").SetValue(prvControl, 2900);
+			prvSave.PerformClick();
+			Assert.True(prvSave.Enabled);
+			locConfig.pubRefuse = false;
+			prvSave.PerformClick();
+			Assert.Equal("2900", prvServer.GetParameterValue("Line03", "MaxMegaBytes"));
+			Assert.False(prvSave.Enabled);
 		}
 
 		[Fact]

@@ -101,6 +101,13 @@ namespace ConfigPlugin
         /// </summary>
         public void pubNewConfigurationEvent( ConfigPluginTypes.ConfigurationEventArgs locEvent)
         {
+            // The event can arrive on another thread; the tables and descriptors it changes
+            // belong to the UI thread.
+            if ( this.InvokeRequired)
+            {
+                this.Invoke( new Action<ConfigPluginTypes.ConfigurationEventArgs>( pubNewConfigurationEvent), new object[] { locEvent });
+                return;
+            }
             if ( pubConfigurationID != locEvent.pubNewConfigurationID && pubConfigurationID == locEvent.pubPreviousConfigurationID)
             {
                 pubConfigurationID = locEvent.pubNewConfigurationID;
@@ -137,6 +144,7 @@ namespace ConfigPlugin
         {
             SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.prvFullSectionInfo, this.prvSectionNumber, this.prvFullMode, true, "Summary Table");
             locSummaryTableConfigForm.ShowDialog();
+            locSummaryTableConfigForm.Dispose();
             prvResetSummaryTable();
             prvCreateSummaryDataTables();
             prvFillSummaryDataTables();
@@ -151,6 +159,7 @@ namespace ConfigPlugin
         {
             SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.prvFullSectionInfo, this.prvSectionNumber, this.prvFullMode, false, "Configuration");
             locSummaryTableConfigForm.ShowDialog();
+            locSummaryTableConfigForm.Dispose();
             prvSetCurrentSectionInThePropertyGrid();
         }
 
@@ -200,8 +209,9 @@ namespace ConfigPlugin
 
         private void prvSaveButton_Click(object sender, System.EventArgs e)
         {
-            // The return value of the save is not checked, and the button is disabled either way.
-            prvSaveCurrentChanges();
+            // A save the logger refuses leaves the changes unsaved and Save enabled.
+            if ( !prvSaveCurrentChanges())
+                return;
             prvSaveButton.Enabled = false;
             prvSomeParameterWasChanged = false;
         }
@@ -223,6 +233,10 @@ namespace ConfigPlugin
         {
             DataGridTextBoxColumn locColumn = (DataGridTextBoxColumn) sender;
             DataGridTableStyle locTableStyle = locColumn.DataGridTableStyle;
+            // A column's width set while it is built, before its table style holds it, is no
+            // user's resize.
+            if ( locTableStyle == null)
+                return;
             int locCount = 0;
             // Find the section entry that owns this table style. Only count-0 entries of enabled
             // sections own one.
@@ -288,8 +302,11 @@ namespace ConfigPlugin
                 FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
                 // Only the first instance of a section owns a grid, so only those entries are
                 // removed.
-                if ( locFullSectionInfo.pubIndexableSectionCount == 0)
+                if ( locFullSectionInfo.pubIndexableSectionCount == 0 && locFullSectionInfo.pubSummaryDataGrid != null)
+                {
                     prvSummaryTablePanel.Controls.Remove( locFullSectionInfo.pubSummaryDataGrid);
+                    locFullSectionInfo.pubSummaryDataGrid.Dispose();
+                }
                 
                 locCount++;
             }
@@ -328,6 +345,8 @@ namespace ConfigPlugin
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locSectionIndex = prvConfigControlSettings.pubFindSection(locSectionName);
                 SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locSectionIndex];
+                if ( locFullSectionInfo.pubIndexableSectionCount == 0)
+                    locDataTable = null;
                 if ( locFullSectionInfo.pubIndexableSectionCount == 0 && locSectionSettings.pubEnable)
                 {
                     int locParameterNumber = locFullSectionInfo.pubParameter_Info.Length;
@@ -416,13 +435,14 @@ namespace ConfigPlugin
                     ((System.ComponentModel.ISupportInitialize)(locDataGrid)).BeginInit();
 
                     prvSummaryTablePanel.Controls.Add(locDataGrid);
+                    ((System.ComponentModel.ISupportInitialize)(locDataGrid)).EndInit();
 
                     prvFullSectionInfo[locTableCount].pubSummaryDataGrid = locDataGrid;
                     prvFullSectionInfo[locTableCount].pubSummaryDataGridTableStyle = locDataGridTableStyle;
                 }
                 // This runs for every entry. A later instance inherits the table assigned to the
                 // entry before it, which is its first instance, because instances are adjacent. A
-                // disabled section instead inherits the last table built before it, or null.
+                // disabled section gets null.
                 prvFullSectionInfo[locTableCount].pubSummaryDataTable = locDataTable;
                 locTableCount++;
             }
@@ -593,7 +613,7 @@ namespace ConfigPlugin
 
         /// <summary>
         /// parParameterCount is a slot index, already shifted by the "Section Name" slot. A
-        /// parameter with no visible column is silently skipped.
+        /// parameter with no visible column, or of a section with no table, is silently skipped.
         /// </summary>
         private void prvUpdateParameterInTheSummaryTable(int parSectionCount, int parParameterCount)
         {
@@ -601,6 +621,8 @@ namespace ConfigPlugin
             FullParameter_Info locFullParameter_Info = locFullSectionInfo.pubParameter_Info[parParameterCount];
             string locParameterAlias = locFullParameter_Info.pubParameterAlias;
             DataTable locDataTable = locFullSectionInfo.pubSummaryDataTable;
+            if ( locDataTable == null)
+                return;
             int locColumnNumber = locDataTable.Columns.Count;
             int locCount = 0;
             while ( locCount < locColumnNumber)
@@ -645,10 +667,6 @@ namespace ConfigPlugin
                         if ( locCurrentFullParameter_Info.pubParameterOldValue != locCurrentFullParameter_Info.pubParameterValue && locCurrentFullParameter_Info.pubParameterAccessibility != "public_virtual"
                             && locCurrentFullParameter_Info.pubParameterAccessibility != "public_read_only")
                         {
-                            // The old value is updated before the logger call, so after a failed
-                            // save these values no longer count as changed.
-                            locCurrentFullParameter_Info.pubParameterOldValue = locCurrentFullParameter_Info.pubParameterValue;
-
                             Parameter_Value locParameter_ValueForSave = new Parameter_Value();
                             // The logger's own indices are used here: the entry index and the
                             // parameter index without the "Section Name" slot.
@@ -663,9 +681,15 @@ namespace ConfigPlugin
                     locCount++;
                 }
 
+                // The old values are updated only once the logger took them, so after a failed
+                // save they still count as changed.
+                if ( !prvILoggerConfig.SetParameterValues( locSaveArray))
+                    return false;
+                foreach ( Parameter_Value locSavedValue in locSaveArray)
+                    prvFullSectionInfo[locSavedValue.pubSectionCount].pubParameter_Info[locSavedValue.pubParameterCount+1].pubParameterOldValue = locSavedValue.pubParameterValue;
                 prvSomeParameterWasChanged = false;
 
-                return prvILoggerConfig.SetParameterValues( locSaveArray);
+                return true;
             }
             else
                 return true;
@@ -882,8 +906,8 @@ namespace ConfigPlugin
         #endregion
 
         /// <summary>
-        /// Each stage has its own try block, so a settings or designer failure does not stop the
-        /// remaining setup. A failure in the first stage can leave prvConfigControlSettings null.
+        /// Each stage has its own try block. A settings failure leaves the default settings and does
+        /// not stop the remaining setup; a designer failure is thrown to the caller.
         /// </summary>
         public CConfigControl()
         {
@@ -899,13 +923,18 @@ namespace ConfigPlugin
                     prvConfigControlSettings.pubWriteSettings();
                 }
             }
-            catch(Exception e){;}
+            catch(Exception e)
+            {
+                // Settings that cannot be read are the defaults, never null.
+                if ( prvConfigControlSettings == null)
+                    prvConfigControlSettings = new ConfigControlSettings();
+            }
             try
             {
                 InitializeComponent();
 
             }
-            catch(Exception e){;}
+            catch(Exception e){throw;}
          
             try
             {
@@ -919,7 +948,7 @@ namespace ConfigPlugin
                 prvSectionPropertyGrid.ContextMenu = new System.Windows.Forms.ContextMenu();
                 prvSectionPropertyGrid.ContextMenu.MenuItems.Add( prvCopyToSectionsMenuItem);
             }
-            catch(Exception e){;}
+            catch(Exception e){throw;}
         }
 
         #region UI Handling
@@ -1095,9 +1124,8 @@ namespace ConfigPlugin
                 if ( locParameter_Value != null)
                 {
                     this.pubSetParameterValue( locParameter_Value, parEraseOldValue);
-                    // This compares the grid section with the section that triggered the change,
-                    // not with the section the value went to.
-                    if ( prvCurrentSummarySection == parSectionCount)
+                    // Only a value that went to the section shown reaches its descriptor.
+                    if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
                         string locParameterName = prvFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
                         int locCount1 = 0;
@@ -1130,7 +1158,7 @@ namespace ConfigPlugin
                 {
                     if (!this.pubSetParameterDefault( locParameter_Value))
                         continue;
-                    if ( prvCurrentSummarySection == parSectionCount)
+                    if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
                         string locParameterName = prvFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
                         int locCount1 = 0;
@@ -1319,6 +1347,9 @@ namespace ConfigPlugin
         {
             Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
             Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            // An input that is not found gives no change.
+            if ( locParameter_Info1 == null || locParameter_Info2 == null)
+                return null;
 
             if ( locParameter_Info1.pubParameterType == "int"
                 && locParameter_Info2.pubParameterType == "int")
@@ -1340,6 +1371,8 @@ namespace ConfigPlugin
         private string prvGetValueByDefault( int parSectoinCount, ArrayList parParameterList)
         {
             Parameter_Info locParameter_Info = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
+            if ( locParameter_Info == null)
+                return null;
             
             if ( !locParameter_Info.pubPresentInIniFile)
                 return locParameter_Info.pubParameterValue;
@@ -1355,6 +1388,9 @@ namespace ConfigPlugin
         {
             Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
             Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            // An input that is not found gives no change.
+            if ( locParameter_Info1 == null || locParameter_Info2 == null)
+                return null;
 
             if ( locParameter_Info1.pubParameterType == "int"
                 && locParameter_Info2.pubParameterType == "int")
@@ -1381,6 +1417,9 @@ namespace ConfigPlugin
         {
             Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
             Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            // An input that is not found gives no change.
+            if ( locParameter_Info1 == null || locParameter_Info2 == null)
+                return null;
 
             string locConstantString1 = (string) parConstantStringList[0];
             string locConstantString2 = (string) parConstantStringList[1];
@@ -1396,6 +1435,8 @@ namespace ConfigPlugin
         private string prvIfStr1EqualParameterValueThanChangeToStr2( int parSectoinCount, ArrayList parParameterList, ArrayList parConstantStringList)
         {
             Parameter_Info locParameter_Info = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
+            if ( locParameter_Info == null)
+                return null;
 
             string locConstantString1 = (string) parConstantStringList[0];
             string locConstantString2 = (string) parConstantStringList[1];
@@ -1603,9 +1644,9 @@ namespace ConfigPlugin
             }
             else
                 prvCopyToSectionsMenuItem.Visible = false;
-            // FindString matches the first item that starts with the text. If the section is not
-            // listed, it returns -1, which clears the selection.
-            int locSectionComboBoxIndex = prvSectionComboBox.FindString( locSectionName);
+            // FindStringExact matches the item with just this text. If the section is not listed,
+            // it returns -1, which clears the selection.
+            int locSectionComboBoxIndex = prvSectionComboBox.FindStringExact( locSectionName);
             
             prvSectionComboBox.SelectedIndex = locSectionComboBoxIndex;
             int locCount = 0;
@@ -2082,6 +2123,9 @@ namespace ConfigPlugin
             System.Windows.Forms.GridItem locCurrentItem = prvSectionPropertyGrid.SelectedGridItem;
             
             // A grid row's label is the alias, so the alias finds the slot.
+            // A category row, or no row, names no parameter.
+            if ( locCurrentItem == null || locCurrentItem.GridItemType != GridItemType.Property)
+                return;
             int locSelectedParameterNumber = prvFindParameterByAlias( locFullSectionInfo, locCurrentItem.Label);
             string locNewValue = locFullSectionInfo.pubParameter_Info[locSelectedParameterNumber].pubParameterValue;
             
@@ -2122,6 +2166,7 @@ namespace ConfigPlugin
                         locCount++;
                     }
                 }
+                locCopyToSections.Dispose();
             }
         }
    }

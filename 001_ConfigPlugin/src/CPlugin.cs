@@ -58,6 +58,7 @@ namespace ConfigPlugin {
 					prvConfigControl.pubSetLoggerConfigInterface(prvILoggerConfig);
 				}
 				catch {
+					ReleasePlugin();
 					return null;
 				}
 
@@ -65,6 +66,8 @@ namespace ConfigPlugin {
 					prvConfigControl.pubInitializeControl();
 				}
 				catch (Exception) {
+					// A half-initialized panel is released, so it gets no events or menu requests.
+					ReleasePlugin();
 					return null;
 				}
 			}

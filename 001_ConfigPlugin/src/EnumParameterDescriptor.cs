@@ -18,6 +18,7 @@ namespace ConfigPlugin
 		/// </summary>
 		static AssemblyBuilder prvAssemblyBuilder;
 		static ModuleBuilder prvModuleBuilder;
+		static int prvEnumCount = 0;
 		EnumBuilder prvEnumBuilder ;
 		
 		Type prvEnumType;
@@ -65,9 +66,9 @@ namespace ConfigPlugin
 		public EnumParameterDescriptor(string parParamAlias,string parParamCurValue,string parParamDefault,
 										ArrayList parPossibleValues,ArrayList parPossibleValuesAliases):base(parParamAlias)
 		{			
-			// Each enum type is named after the alias, so two descriptors with the same alias
-			// clash in the shared module.
-			prvEnumBuilder = prvModuleBuilder.DefineEnum(parParamAlias,System.Reflection.TypeAttributes.Public,typeof(Int32));
+			// Each enum type is named after the alias and numbered, so two descriptors with the
+			// same alias do not clash in the shared module.
+			prvEnumBuilder = prvModuleBuilder.DefineEnum(parParamAlias + "_" + prvEnumCount++,System.Reflection.TypeAttributes.Public,typeof(Int32));
 			prvPossibleValues = parPossibleValues;prvPossibleValuesAliases=parPossibleValuesAliases;
 			
 			string TempValue  = parParamDefault.ToLower();

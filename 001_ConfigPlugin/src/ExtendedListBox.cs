@@ -94,6 +94,7 @@ namespace ConfigPlugin
                 prvDIDList.Items.Add(adddid.pubDID);
                 prvRecalcString();
             }
+            adddid.Dispose();
         }
 
         private void prvRemoveButton_Click(object sender, EventArgs e)

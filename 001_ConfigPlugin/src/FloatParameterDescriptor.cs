@@ -165,9 +165,10 @@ namespace ConfigPlugin
 
                 dd.Increment = Convert.ToDecimal(increment);
                 // Maximum is set before Minimum and Value so the spinner's own range check accepts
-                // them; Value outside the range throws.
-                dd.Maximum = Convert.ToDecimal(maximum);
-                dd.Minimum = Convert.ToDecimal(minimum);
+                // them; Value outside the range throws. An open limit past the decimal range takes
+                // the decimal's own limit.
+                dd.Maximum = maximum < (float)Decimal.MaxValue ? Convert.ToDecimal(maximum) : Decimal.MaxValue;
+                dd.Minimum = minimum > (float)Decimal.MinValue ? Convert.ToDecimal(minimum) : Decimal.MinValue;
                 dd.DecimalPlaces = precision;
                 dd.Value = Decimal.Parse(value.ToString(), CConfigControl.pubNumberFormatInfo);
 

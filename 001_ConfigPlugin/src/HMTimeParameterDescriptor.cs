@@ -133,8 +133,8 @@ namespace ConfigPlugin
             if (disable == true) dateTimeString = ((HMTimeParameterDescriptor)context.PropertyDescriptor).pubDefaultValue;
             else dateTimeString = value.ToString();
 
-            // Always shows the off checkbox, even when pubEnableDisable is false.
-            using (ExtendedDateTime dtp = new ExtendedDateTime(dateTimeString, format, true, disable))
+            // Shows the off checkbox only when pubEnableDisable is set.
+            using (ExtendedDateTime dtp = new ExtendedDateTime(dateTimeString, format, enableDisable, disable))
             {
                 wfes.DropDownControl(dtp);
 

@@ -167,7 +167,7 @@ namespace ConfigPlugin
 				else EditedValue = value.ToString();
 				
 				
-				TempExtInt   = new ExtendedInteger(EditedValue,Maximum,Minimum,IsHex,true,disable);
+				TempExtInt   = new ExtendedInteger(EditedValue,Maximum,Minimum,IsHex,EnDisEn,disable);
 			try
 			{			
 				svc.DropDownControl(TempExtInt);
@@ -203,7 +203,8 @@ namespace ConfigPlugin
 				return "off";
 			else
 			{
-				prvCurrentValue = prvNumericUpDown.Value.ToString();
+				// A hexadecimal number is answered in hex, as the descriptor holds it.
+				prvCurrentValue = prvIsHexadecimal ? ((int) prvNumericUpDown.Value).ToString("x") : prvNumericUpDown.Value.ToString();
 				return prvCurrentValue;
 			}
 		}
@@ -220,9 +221,8 @@ namespace ConfigPlugin
 			prvIsHexadecimal   = parIsHexadecimal;
 			InitializeComponent();
 
-			// The value is set again here with a decimal parse, after InitializeComponent has
-			// already set it, hex included.
-			prvNumericUpDown.Value = (Decimal) int.Parse(parCurrentValue);
+			// The value is set again here, read as InitializeComponent reads it, hex included.
+			prvNumericUpDown.Value = (Decimal) int.Parse(parCurrentValue,parIsHexadecimal ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer);
 			if(prvEnableDisable)
 			{
 				prvDisable = parDisable;

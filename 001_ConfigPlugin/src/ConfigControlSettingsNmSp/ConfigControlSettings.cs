@@ -101,24 +101,21 @@ namespace ConfigControlSettingsNmSp {
 		}
 
 		/// <summary>
-		/// Adds a copy only when no parameter has this name. When the list is empty nothing is
-		/// added at all.
+		/// Adds a copy only when no parameter has this name, an empty list included.
 		/// </summary>
 		public void pubFindParameter(ParameterSettings parParameter) {
 			ParameterSettings locParameter;
 			int locParametersCount = pubParameters.Count;
-			if (locParametersCount != 0) {
-				int i;
-				for (i = 0; i < locParametersCount; i++) {
-					locParameter = (ParameterSettings)pubParameters[i];
-					if (locParameter.pubName == parParameter.pubName)
-						break;
-				}
+			int i;
+			for (i = 0; i < locParametersCount; i++) {
+				locParameter = (ParameterSettings)pubParameters[i];
+				if (locParameter.pubName == parParameter.pubName)
+					break;
+			}
 
-				if (i == locParametersCount) {
-					locParameter = new ParameterSettings(parParameter);
-					pubParameters.Add(locParameter);
-				}
+			if (i == locParametersCount) {
+				locParameter = new ParameterSettings(parParameter);
+				pubParameters.Add(locParameter);
 			}
 		}
 
@@ -187,29 +184,25 @@ namespace ConfigControlSettingsNmSp {
 
 		/// <summary>
 		/// Merges one default section into the settings. An existing section gets the missing
-		/// parameters; a new section is built, filled, then appended. When pubSections is empty
-		/// nothing is merged.
+		/// parameters; a new section is built, filled, then appended, an empty pubSections included.
 		/// </summary>
 		public void pubFindSection(SectionSettings parSection) {
-			SectionSettings locSection;
+			SectionSettings locSection = null;
 			int locSectionCount = pubSections.Count;
-			if (locSectionCount != 0) {
-				locSection = (SectionSettings)pubSections[0];
-				int i;
-				for (i = 0; i < locSectionCount; i++) {
-					locSection = (SectionSettings)pubSections[i];
-					if (locSection.pubName == parSection.pubName)
-						break;
-				}
-
-				if (i == locSectionCount)
-					locSection = new SectionSettings(parSection);
-
-				locSection.pubCompareAndAddNonExistenSettings(parSection.pubParameters);
-
-				if (i == locSectionCount)
-					pubSections.Add(locSection);
+			int i;
+			for (i = 0; i < locSectionCount; i++) {
+				locSection = (SectionSettings)pubSections[i];
+				if (locSection.pubName == parSection.pubName)
+					break;
 			}
+
+			if (i == locSectionCount)
+				locSection = new SectionSettings(parSection);
+
+			locSection.pubCompareAndAddNonExistenSettings(parSection.pubParameters);
+
+			if (i == locSectionCount)
+				pubSections.Add(locSection);
 		}
 
 		/// <summary>
