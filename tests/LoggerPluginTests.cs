@@ -171,10 +171,23 @@ namespace Tests {
 
 		[Fact]
 		public void AChannelWithoutLinesGetsNoMeters() {
-			prvStart(new NoLinesOnChannel1(prvAdapter));
+			prvStart(new LinesOnChannel(prvAdapter, 0, -1, false));
 			Assert.Equal(4, prvMeters().Count);
+			Assert.All(prvMeters(), parMeter => Assert.NotNull(parMeter.ContextMenu));
 			prvMenu(3);
 			Assert.Single(((TabControl) prvControl.Controls.Find("prvTabControl", false)[0]).TabPages);
+			prvMenu(2);
+			prvStart(new LinesOnChannel(prvAdapter, 1, 0, false));
+			prvMenu(3);
+			Assert.Equal(4, prvMeters().Count(parMeter => parMeter.Parent is TabPage));
+		}
+
+		[Fact]
+		public void AControlBuiltWhileTheLineCountChangesGetsItsMeters() {
+			prvPlugin.ReleasePlugin();
+			prvStart(new LinesOnChannel(prvAdapter, 0, 4, true));
+			Assert.Equal(8, prvMeters().Count);
+			Assert.NotNull(prvPlugin.GetMenu());
 		}
 
 		[Fact]
@@ -192,13 +205,20 @@ namespace Tests {
 		}
 
 		/// <summary>
-		/// A recorder whose second channel reports -1 lines.
+		/// A recorder whose channel parChannel reports parLines lines and, when parStartsAtZero,
+		/// whose first whole-lines count is still 0.
 		/// </summary>
-		private class NoLinesOnChannel1 : ICommon {
+		private class LinesOnChannel : ICommon {
 			private readonly ICommon prvCommon;
-			public NoLinesOnChannel1(ICommon parCommon) { prvCommon = parCommon; }
-			public int pubGetLinesNumber(int parChannelNumber) { return parChannelNumber == 1 ? -1 : prvCommon.pubGetLinesNumber(parChannelNumber); }
-			public int pubGetWholeLinesNumber() { return prvCommon.pubGetWholeLinesNumber(); }
+			private readonly int prvChannel, prvLines;
+			private bool prvStartsAtZero;
+			public LinesOnChannel(ICommon parCommon, int parChannel, int parLines, bool parStartsAtZero) { prvCommon = parCommon; prvChannel = parChannel; prvLines = parLines; prvStartsAtZero = parStartsAtZero; }
+			public int pubGetLinesNumber(int parChannelNumber) { return parChannelNumber == prvChannel ? prvLines : prvCommon.pubGetLinesNumber(parChannelNumber); }
+			public int pubGetWholeLinesNumber() {
+				bool locZero = prvStartsAtZero;
+				prvStartsAtZero = false;
+				return locZero ? 0 : prvCommon.pubGetWholeLinesNumber();
+			}
 			public int pubGetChannelsNumber() { return prvCommon.pubGetChannelsNumber(); }
 			public float pubGetVuLevelMin() { return prvCommon.pubGetVuLevelMin(); }
 			public float pubGetVuLevelRange() { return prvCommon.pubGetVuLevelRange(); }

@@ -300,6 +300,9 @@ namespace LoggerPlugin
 				{
                     for (int ci = 0; ci < prvChannelsNumber; ci++)
                     {
+                        // A channel reporting -1 lines has no meters to read the config for.
+                        if (prvChannel[ci] == null)
+                            continue;
                         VuMeter[] locVuMeter = prvChannel[ci].pubLevel;
                         int locLinesNumber = prvLinesNumberPerChannel[ci];
                         for (int i = 0; i < locLinesNumber; i++)
@@ -381,11 +384,12 @@ namespace LoggerPlugin
             panel1.SuspendLayout();
 			// Order matters: the meters and the status labels must exist before the saved view
 			// modes are applied, because the switch methods show or hide them. The menu items must
-			// also be created first, since the switches set their Checked state.
+			// be created first of all, since the switches set their Checked state and a rebuild of
+			// the meters reads the Lines Info item.
+			prvInitializeMenuItems();
 			if(prvIsICommonParametersValid())
 				prvInitializeVuMeters();
 			prvInitializeLoggerStatusComponents();
-			prvInitializeMenuItems();
 	
 			prvSwitchViewMode(prvLoggerPluginConfig.pubViewMode);
 			prvSwitchMetersViewMode(prvLoggerPluginConfig.pubMetersViewMode);
@@ -577,11 +581,20 @@ namespace LoggerPlugin
 			int locTotalLines= 0;
 
             // The previous tab control is removed and panel1 is cleared before the rebuild, so old
-            // meters are not left parented next to new ones.
+            // meters are not left parented next to new ones; the old tabs and meters are disposed.
             if (prvTabControl != null)
+            {
                 this.Controls.Remove(prvTabControl);
+                prvTabControl.Dispose();
+            }
 		    if(prvChannel != null)
+		    {
 			    panel1.Controls.Clear();
+			    foreach (VuChannel locOldChannel in prvChannel)
+				    if (locOldChannel != null)
+					    foreach (VuMeter locOldMeter in locOldChannel.pubLevel)
+						    locOldMeter.Dispose();
+		    }
 			prvChannel= new VuChannel[prvChannelsNumber];
 	
             prvTabControl = new TabControl();
@@ -912,12 +925,12 @@ namespace LoggerPlugin
                     for (int i = 0; i < prvChannelsNumber; i++)
                     {
                         VuChannel locChannel = prvChannel[i];
-                        if (locChannel == null)
+                        // A channel whose count is 0 has a VuChannel but no meter to place.
+                        if (locChannel == null || prvLinesNumberPerChannel[i] == 0)
                             continue;
                         prvPoint = new Point(2, 2);
                         // In multi-page view each tab holds only its own channel, so the height is
-                        // divided by that channel's line count instead of the total. A channel
-                        // whose count is 0 has a VuChannel but divides by zero here.
+                        // divided by that channel's line count instead of the total.
                         prvSize = new Size(x - 4, (y-2)/prvLinesNumberPerChannel[i] - 2);
                         int locLinesNumber = locChannel.pubLinesNumber;
                         VuMeter[] locVuMeter = locChannel.pubLevel;
@@ -1114,9 +1127,9 @@ namespace LoggerPlugin
 
 		private void prvShowItemMultiPageView()
 		{
-            // The first tab page's size is used for all channels, which relies on the tabs sharing
-            // one size within the tab control.
-            prvComputeInternalSizes(prvTabPage[0].Width, prvTabPage[0].Height);
+            // The tab control's page area is used for all channels, which relies on the tabs sharing
+            // one size within the tab control; the first channel may have no page.
+            prvComputeInternalSizes(prvTabControl.DisplayRectangle.Width, prvTabControl.DisplayRectangle.Height);
             
             for (int i = 0; i < prvChannelsNumber; i++)
             {

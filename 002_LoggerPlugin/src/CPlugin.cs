@@ -118,46 +118,55 @@ namespace LoggerPlugin {
 
         /// <summary>
         /// Recorder events arrive off the UI thread. BeginInvoke queues the update on the control's
-        /// thread without blocking the caller. Events received while no control exists are dropped.
+        /// thread without blocking the caller. Events received while no control exists are dropped;
+        /// the control is read once, as ReleasePlugin may clear the field meanwhile.
         /// </summary>
         public void pubLevelArrayEvent(int parChannelNumber, object parLevelArray) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubLevelArrayEvent(parChannelNumber, parLevelArray); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLevelArrayEvent(parChannelNumber, parLevelArray); }));
         }
 
         public void pubLevelEvent(LevelEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubLevelEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLevelEvent(locEvent); }));
         }
 
         public void pubTrigerLevelEvent(TrigerLevelEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubTrigerLevelEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubTrigerLevelEvent(locEvent); }));
         }
 
         public void pubVoxModeEvent(VoxModeEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubVoxModeEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubVoxModeEvent(locEvent); }));
         }
 
         public void pubChannelInfoEvent(ChannelInfoEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubChannelInfoEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubChannelInfoEvent(locEvent); }));
         }
 
         public void pubAllocatedSpaceEvent(AllocatedSpaceEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubAllocatedSpaceEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubAllocatedSpaceEvent(locEvent); }));
         }
 
         public void pubLocalPathEvent(LocalPathEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubLocalPathEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLocalPathEvent(locEvent); }));
         }
 
         public void pubLineNameEvent(LineNameEventArgs locEvent) {
-            if (pubLoggerControl != null)
-                pubLoggerControl.BeginInvoke(new MethodInvoker(delegate { pubLoggerControl.pubLineNameEvent(locEvent); }));
+            CLoggerControl locControl = pubLoggerControl;
+            if (locControl != null)
+                locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLineNameEvent(locEvent); }));
         }
 
 
