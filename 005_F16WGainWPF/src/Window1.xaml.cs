@@ -371,10 +371,11 @@ namespace F16WGainWPF
         {
             // Controls are enabled before the reload, because ReloadSettings disables the lines
             // and Apply again if the read fails. An exception thrown in worker_OnDoWork arrives
-            // here in e.Error, and the reload shows what the device holds either way.
+            // here in e.Error and is shown as the status, and the reload shows what the device
+            // holds either way.
             enableControls(true);
             prbOperation.Value = 0;
-            lblOperationStatus.Content = "Complete.";
+            lblOperationStatus.Content = e.Error == null ? "Complete." : "Failed: " + e.Error.Message;
             ReloadSettings(currentDevice);
         }
     }
