@@ -125,35 +125,41 @@ namespace PurgePlugin
         /// <summary>
         /// BeginInvoke needs the control's window handle to exist, and returns without waiting for
         /// the handler to run.
+        /// The control is read once, as ReleasePlugin may clear the field meanwhile.
         /// </summary>
         public void pubPurgeEvent( PurgeEventArgs locEvent )
         {
-            if( pubPurgeControl != null )
-                pubPurgeControl.BeginInvoke( new MethodInvoker( delegate { pubPurgeControl.pubPurgeEvent( locEvent ); } ) );
+            CPurgeControl locControl = pubPurgeControl;
+            if( locControl != null )
+                locControl.BeginInvoke( new MethodInvoker( delegate { locControl.pubPurgeEvent( locEvent ); } ) );
         }
 
         public void pubPurgeLineEvent( PurgeLineEventArgs locEvent )
         {
-            if( pubPurgeControl != null )
-                pubPurgeControl.BeginInvoke( new MethodInvoker( delegate { pubPurgeControl.pubPurgeLineEvent( locEvent ); } ) );
+            CPurgeControl locControl = pubPurgeControl;
+            if( locControl != null )
+                locControl.BeginInvoke( new MethodInvoker( delegate { locControl.pubPurgeLineEvent( locEvent ); } ) );
         }
 
         public void pubPurgeDriveEvent( PurgeDriveEventArgs locEvent )
         {
-            if( pubPurgeControl != null )
-                pubPurgeControl.BeginInvoke( new MethodInvoker( delegate { pubPurgeControl.pubPurgeDriveEvent( locEvent ); } ) );
+            CPurgeControl locControl = pubPurgeControl;
+            if( locControl != null )
+                locControl.BeginInvoke( new MethodInvoker( delegate { locControl.pubPurgeDriveEvent( locEvent ); } ) );
         }
 
         public void pubPurgeDrivesNumberEvent( PurgeDrivesNumberEventArgs locEvent )
         {
-            if( pubPurgeControl != null )
-                pubPurgeControl.BeginInvoke( new MethodInvoker( delegate { pubPurgeControl.pubPurgeDrivesNumberEvent( locEvent ); } ) );
+            CPurgeControl locControl = pubPurgeControl;
+            if( locControl != null )
+                locControl.BeginInvoke( new MethodInvoker( delegate { locControl.pubPurgeDrivesNumberEvent( locEvent ); } ) );
         }
 
         public void pubPurgeLinesNumberEvent( PurgeLinesNumberEventArgs locEvent )
         {
-            if( pubPurgeControl != null )
-                pubPurgeControl.BeginInvoke( new MethodInvoker( delegate { pubPurgeControl.pubPurgeLinesNumberEvent( locEvent ); } ) );
+            CPurgeControl locControl = pubPurgeControl;
+            if( locControl != null )
+                locControl.BeginInvoke( new MethodInvoker( delegate { locControl.pubPurgeLinesNumberEvent( locEvent ); } ) );
         }
 
         public IPurgeEvent pubGetIPurgeEventInterface()

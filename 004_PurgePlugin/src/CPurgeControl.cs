@@ -63,6 +63,11 @@ namespace PurgePlugin
         /// </summary>
         private void RebuildView()
         {
+            // The old views are disposed with their handles.
+            if( drivesView != null )
+                drivesView.Dispose();
+            if( linesView != null )
+                linesView.Dispose();
             this.Controls.Clear();
 
             drivesView = new DrivesInfoView( loggerConfig, purgeInfo );

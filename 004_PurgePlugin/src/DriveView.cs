@@ -109,6 +109,7 @@ namespace PurgePlugin {
         {
             AutoSize = true;
             InitControls();
+            UpdateWarningLabel();
         }
 
         public int MinFreeSpace
@@ -136,6 +137,7 @@ namespace PurgePlugin {
                 driveSize = value;
                 chart.pubDiskSpace(driveSize);
                 lblDriveSize.Text = "Drive size: " + driveSize + " Mb";
+                UpdateOtherFilesUsage();
                 UpdateWarningLabel();
             }
         }
@@ -250,7 +252,7 @@ namespace PurgePlugin {
 
             height += btnAdjust.Height + 5;
 
-            // The initial text is replaced on the first property update.
+            // The initial text is replaced at once by the Uninitialized notice.
             lblAllocWarning = CreateLabel(new Point(0, height), "Warning: alocated space is too high, please reduce it or press adjust button to do it in automatic mode...");
             this.Controls.Add(lblAllocWarning);
             lblAllocWarning.ForeColor = System.Drawing.Color.FromArgb((int)(((byte)(255))), (int)(((byte)(50))), (int)(((byte)(0))));

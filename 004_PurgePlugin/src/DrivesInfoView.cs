@@ -36,6 +36,11 @@ namespace PurgePlugin
         /// </summary>
         private void RebuildView()
         {
+            // The old drive views are disposed with their handles.
+            if( driveviews != null )
+                foreach( DriveView old in driveviews )
+                    if( old != null )
+                        old.Dispose();
             this.Controls.Clear();
 
             int driveno = purgeInfo.pubGetPurgeDrivesNumber();
