@@ -12,7 +12,7 @@ namespace Common {
 		Icon GetIcon();
 		MenuItem[] GetMenu();
 		void ReleasePlugin();
-		bool NeedThisConnection(string parConnectioName);
+		bool NeedThisConnection(string parConnectionName);
 		void CheckControl();
 		string GetVersion();
 		void Connected(string parConnectionName);

@@ -27,7 +27,7 @@ namespace ConfigPlugin
         {
             get
             {
-                return prvTextBox.Text.ToString();
+                return prvTextBox.Text;
             }
         }
 

@@ -31,7 +31,7 @@ namespace ConfigPlugin
         private System.Windows.Forms.Label prvAllSettingsDisplayedLabel;
         private System.Windows.Forms.Button prvSaveButton;
         private System.Windows.Forms.Button prvReloadButton;
-        private System.Windows.Forms.Label prvSummarySettigsLabel;
+        private System.Windows.Forms.Label prvSummarySettingsLabel;
         private System.Windows.Forms.Label prvSectionSettingsLabel;
         private System.Windows.Forms.MenuItem prvMIPropertyGridSettings;
 
@@ -114,7 +114,7 @@ namespace ConfigPlugin
 
                 // Values from outside are applied as already saved, so they do not enable Save.
                 // They do not trigger dependencies either.
-                prvUpdateValue1( locEvent.parChangedParameters);
+                prvUpdateExternalValue( locEvent.parChangedParameters);
             }
         }
 
@@ -753,7 +753,7 @@ namespace ConfigPlugin
             this.prvSectionPropertyGrid = new System.Windows.Forms.PropertyGrid();
             this.prvSummaryTableSplitter = new System.Windows.Forms.Splitter();
             this.prvAdditionalSummaryTablePanel = new System.Windows.Forms.Panel();
-            this.prvSummarySettigsLabel = new System.Windows.Forms.Label();
+            this.prvSummarySettingsLabel = new System.Windows.Forms.Label();
             this.prvReloadButton = new System.Windows.Forms.Button();
             this.prvSaveButton = new System.Windows.Forms.Button();
             this.prvAllSettingsDisplayedLabel = new System.Windows.Forms.Label();
@@ -830,7 +830,7 @@ namespace ConfigPlugin
             // prvAdditionalSummaryTablePanel
             // 
             this.prvAdditionalSummaryTablePanel.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.prvAdditionalSummaryTablePanel.Controls.Add(this.prvSummarySettigsLabel);
+            this.prvAdditionalSummaryTablePanel.Controls.Add(this.prvSummarySettingsLabel);
             this.prvAdditionalSummaryTablePanel.Controls.Add(this.prvReloadButton);
             this.prvAdditionalSummaryTablePanel.Controls.Add(this.prvSaveButton);
             this.prvAdditionalSummaryTablePanel.Controls.Add(this.prvAllSettingsDisplayedLabel);
@@ -842,14 +842,14 @@ namespace ConfigPlugin
             this.prvAdditionalSummaryTablePanel.TabIndex = 7;
             this.prvAdditionalSummaryTablePanel.SizeChanged += new System.EventHandler(this.prvAdditionalSummaryTablePanel_SizeChanged);
             // 
-            // prvSummarySettigsLabel
+            // prvSummarySettingsLabel
             // 
-            this.prvSummarySettigsLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(204)));
-            this.prvSummarySettigsLabel.Location = new System.Drawing.Point(64, 8);
-            this.prvSummarySettigsLabel.Name = "prvSummarySettigsLabel";
-            this.prvSummarySettigsLabel.Size = new System.Drawing.Size(176, 23);
-            this.prvSummarySettigsLabel.TabIndex = 7;
-            this.prvSummarySettigsLabel.Text = "Summary Settings Table";
+            this.prvSummarySettingsLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(204)));
+            this.prvSummarySettingsLabel.Location = new System.Drawing.Point(64, 8);
+            this.prvSummarySettingsLabel.Name = "prvSummarySettingsLabel";
+            this.prvSummarySettingsLabel.Size = new System.Drawing.Size(176, 23);
+            this.prvSummarySettingsLabel.TabIndex = 7;
+            this.prvSummarySettingsLabel.Text = "Summary Settings Table";
             // 
             // prvReloadButton
             // 
@@ -887,7 +887,7 @@ namespace ConfigPlugin
             this.prvWELLAVEXPictureBox.Size = new System.Drawing.Size(112, 96);
             this.prvWELLAVEXPictureBox.TabIndex = 3;
             this.prvWELLAVEXPictureBox.TabStop = false;
-            this.prvWELLAVEXPictureBox.Click += new System.EventHandler(this.prvWELLAVEXPictureBox_DoubleClick);
+            this.prvWELLAVEXPictureBox.Click += new System.EventHandler(this.prvWELLAVEXPictureBox_Click);
             // 
             // CConfigControl
             // 
@@ -971,7 +971,7 @@ namespace ConfigPlugin
             prvSummaryTablePanel.Location = new System.Drawing.Point(0, 30);
             prvSummaryTablePanel.Width = prvAdditionalSummaryTablePanel.Width - 1;
             prvSummaryTablePanel.Height = prvAdditionalSummaryTablePanel.Height - 135;
-            prvSummarySettigsLabel.Location = new System.Drawing.Point( (prvAdditionalSummaryTablePanel.Width - prvSummarySettigsLabel.Width)/2, 2);
+            prvSummarySettingsLabel.Location = new System.Drawing.Point( (prvAdditionalSummaryTablePanel.Width - prvSummarySettingsLabel.Width)/2, 2);
             prvWELLAVEXPictureBox.Location = new System.Drawing.Point( 2, prvAdditionalSummaryTablePanel.Height - 110);
             prvSaveButton.Location = new System.Drawing.Point( 140, prvAdditionalSummaryTablePanel.Height - 40);
             prvReloadButton.Location = new System.Drawing.Point( 240, prvAdditionalSummaryTablePanel.Height - 40);
@@ -997,11 +997,10 @@ namespace ConfigPlugin
         }
 
         /// <summary>
-        /// Bound to Click, not DoubleClick. Each click toggles full mode, which shows private
-        /// parameters, and rebuilds the table, the combo box and the grid so that all of them apply
-        /// the new visibility.
+        /// Each click toggles full mode, which shows private parameters, and rebuilds the table,
+        /// the combo box and the grid so that all of them apply the new visibility.
         /// </summary>
-        private void prvWELLAVEXPictureBox_DoubleClick(object sender, System.EventArgs e)
+        private void prvWELLAVEXPictureBox_Click(object sender, System.EventArgs e)
         {
             if ( prvFullMode)
                 prvFullMode = false;
@@ -1082,14 +1081,14 @@ namespace ConfigPlugin
         /// Applies values pushed from outside as already saved. For the visible section it also
         /// updates the matching grid descriptor, matched by parameter name without regard to case.
         /// </summary>
-        private void prvUpdateValue1( System.Collections.ArrayList locNewValueArray)
+        private void prvUpdateExternalValue( System.Collections.ArrayList locNewValueArray)
         {
             foreach (object locCurrentNewValue in locNewValueArray)
             {
                 Parameter_Value locParameter_Value = locCurrentNewValue as Parameter_Value;
                 if ( locParameter_Value != null)
                 {
-                    this.pubSetParameterValue1( locParameter_Value);
+                    this.pubSetExternalParameterValue( locParameter_Value);
                     if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
                         // pubParameterCount is a logger index, so + 1 finds the slot.
@@ -1097,7 +1096,7 @@ namespace ConfigPlugin
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
-                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) (object)prvPropertiesDescriptor[locCount1];
+                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) prvPropertiesDescriptor[locCount1];
                             if (locBaseParameterDescriptor.pubParamName.ToLower() == locParameterName)
                             {
                                 locBaseParameterDescriptor.pubSetCurrentValue(locParameter_Value.pubParameterValue);
@@ -1112,7 +1111,7 @@ namespace ConfigPlugin
         }
 
         /// <summary>
-        /// Applies values computed by a dependency. Unlike prvUpdateValue1, these go through
+        /// Applies values computed by a dependency. Unlike prvUpdateExternalValue, these go through
         /// pubSetParameterValue, so they can mark the configuration as changed and trigger further
         /// dependencies.
         /// </summary>
@@ -1131,7 +1130,7 @@ namespace ConfigPlugin
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
-                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) (object)prvPropertiesDescriptor[locCount1];
+                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) prvPropertiesDescriptor[locCount1];
                             if (locBaseParameterDescriptor.pubParamName.ToLower() == locParameterName)
                             {
                                 locBaseParameterDescriptor.pubSetCurrentValue(locParameter_Value.pubParameterValue);
@@ -1164,7 +1163,7 @@ namespace ConfigPlugin
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
-                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) (object)prvPropertiesDescriptor[locCount1];
+                            BaseParameterDescriptor locBaseParameterDescriptor = (BaseParameterDescriptor) prvPropertiesDescriptor[locCount1];
                             if (locBaseParameterDescriptor.pubParamName.ToLower() == locParameterName)
                             {
                                 locBaseParameterDescriptor.pubSetDefault(locParameter_Value.pubParameterValue);
@@ -1227,41 +1226,41 @@ namespace ConfigPlugin
         /// Dispatches on the formula name. A null result means no change. Unknown names also give
         /// null.
         /// </summary>
-        private string prvDependencyFormula( int parSectoinCount, Dependency_Info parDependency_Info)
+        private string prvDependencyFormula( int parSectionCount, Dependency_Info parDependency_Info)
         {
             string locDependencyFormula = parDependency_Info.pubDependencyFormula;
             string locNewValue = null;
             if ( locDependencyFormula == "multiply_p1_by_p2")
             {
-                locNewValue = prvMultiplyP1ByP2( parSectoinCount, parDependency_Info.pubParameterList);
+                locNewValue = prvMultiplyP1ByP2( parSectionCount, parDependency_Info.pubParameterList);
             }
             else
             {
                 if ( locDependencyFormula == "divide_p1_by_p2")
                 {
-                    locNewValue = prvDivideP1ByP2( parSectoinCount, parDependency_Info.pubParameterList);
+                    locNewValue = prvDivideP1ByP2( parSectionCount, parDependency_Info.pubParameterList);
                 }
                 else
                 {
                     if ( locDependencyFormula == "p1_and_p2_to_string")
                     {
-                        locNewValue = prvP1AndP2ToString( parSectoinCount, parDependency_Info.pubParameterList, parDependency_Info.pubConstantStringList);
+                        locNewValue = prvP1AndP2ToString( parSectionCount, parDependency_Info.pubParameterList, parDependency_Info.pubConstantStringList);
                     }
                     else
                     {
                         if ( locDependencyFormula == "get_value_by_default")
                         {
-                            locNewValue = prvGetValueByDefault( parSectoinCount, parDependency_Info.pubParameterList);
+                            locNewValue = prvGetValueByDefault( parSectionCount, parDependency_Info.pubParameterList);
                         }
                         else
                         {
                             if ( locDependencyFormula == "if_str1_equal_than_changeto_str2")
                             {
-                                locNewValue = prvIfStr1EqualParameterValueThanChangeToStr2( parSectoinCount, parDependency_Info.pubParameterList, parDependency_Info.pubConstantStringList);
+                                locNewValue = prvIfStr1EqualParameterValueThanChangeToStr2( parSectionCount, parDependency_Info.pubParameterList, parDependency_Info.pubConstantStringList);
                             }
                             else
                             {
-                                locNewValue = prvUnknownFormula( parSectoinCount, parDependency_Info.pubSectionName, parDependency_Info.pubParameterName);
+                                locNewValue = prvUnknownFormula( parSectionCount, parDependency_Info.pubSectionName, parDependency_Info.pubParameterName);
                             }
                         }
                     }
@@ -1276,11 +1275,11 @@ namespace ConfigPlugin
         /// first one. A target in the same indexable section only changes the instance that
         /// triggered it. A plain section is a single entry.
         /// </summary>
-        private ArrayList prvExecuteDependency( int parSectoinCount, Dependency_Info parDependency_Info)
+        private ArrayList prvExecuteDependency( int parSectionCount, Dependency_Info parDependency_Info)
         {
             int locSectionCount = prvFindSectionByName( parDependency_Info.pubSectionName);
             int locFinalSectionCount;
-            if ( prvFullSectionInfo[locSectionCount].pubSectionName.ToLower() != prvFullSectionInfo[parSectoinCount].pubSectionName.ToLower()
+            if ( prvFullSectionInfo[locSectionCount].pubSectionName.ToLower() != prvFullSectionInfo[parSectionCount].pubSectionName.ToLower()
                 && prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
             {
                 locFinalSectionCount = locSectionCount + prvFullSectionInfo[locSectionCount].pubIndexableSectionNumber;
@@ -1289,8 +1288,8 @@ namespace ConfigPlugin
             {
                 if ( prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
                 {
-                    locSectionCount = parSectoinCount;
-                    locFinalSectionCount = parSectoinCount+1;
+                    locSectionCount = parSectionCount;
+                    locFinalSectionCount = parSectionCount+1;
                 }
                 else
                     locFinalSectionCount = locSectionCount + 1;
@@ -1301,7 +1300,7 @@ namespace ConfigPlugin
             {
                 // The formula is evaluated for the triggering instance, so every target instance
                 // receives the same result.
-                string locNewValue = prvDependencyFormula( parSectoinCount, parDependency_Info);
+                string locNewValue = prvDependencyFormula( parSectionCount, parDependency_Info);
                 if ( locNewValue != null)
                 {
                     int locParameterNumber = prvFindParameterByName( prvFullSectionInfo[locSectionCount], parDependency_Info.pubParameterName);
@@ -1325,13 +1324,13 @@ namespace ConfigPlugin
         /// rather than from the first one. Returns null when the section or the parameter is not
         /// found.
         /// </summary>
-        Parameter_Info prvGetParameter_Info( int parSectoinCount, Parameter_FullName parParameter_FullName)
+        Parameter_Info prvGetParameter_Info( int parSectionCount, Parameter_FullName parParameter_FullName)
         {
             int locSectionCount = prvFindSectionByName( parParameter_FullName.pubSectionName);
             if ( locSectionCount == -1)
                 return null;
             if ( prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
-                locSectionCount = parSectoinCount;
+                locSectionCount = parSectionCount;
             int locParameter_Count = prvFindParameterByName( prvFullSectionInfo[locSectionCount], parParameter_FullName.pubParameterName);
             if ( locParameter_Count == -1)
                 return null;
@@ -1343,10 +1342,10 @@ namespace ConfigPlugin
         /// Both inputs must be "int". For example, 3 and 4 give "12". Any other type pair gives
         /// null.
         /// </summary>
-        private string prvMultiplyP1ByP2( int parSectoinCount, ArrayList parParameterList)
+        private string prvMultiplyP1ByP2( int parSectionCount, ArrayList parParameterList)
         {
-            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
-            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[0]);
+            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[1]);
             // An input that is not found gives no change.
             if ( locParameter_Info1 == null || locParameter_Info2 == null)
                 return null;
@@ -1360,7 +1359,7 @@ namespace ConfigPlugin
             }
             else
             {
-                return null; // type missmath
+                return null; // type mismatch
             }
         }
 
@@ -1368,9 +1367,9 @@ namespace ConfigPlugin
         /// Copies the input's value only while that input is not present in the ini file. Once it
         /// is set explicitly, null leaves the target alone.
         /// </summary>
-        private string prvGetValueByDefault( int parSectoinCount, ArrayList parParameterList)
+        private string prvGetValueByDefault( int parSectionCount, ArrayList parParameterList)
         {
-            Parameter_Info locParameter_Info = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
+            Parameter_Info locParameter_Info = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[0]);
             if ( locParameter_Info == null)
                 return null;
             
@@ -1384,10 +1383,10 @@ namespace ConfigPlugin
         /// Integer division truncates toward zero. For example, 7 and 2 give "3", and -7 and 2 give
         /// "-3". A zero divisor or a non-int type gives null.
         /// </summary>
-        private string prvDivideP1ByP2( int parSectoinCount, ArrayList parParameterList)
+        private string prvDivideP1ByP2( int parSectionCount, ArrayList parParameterList)
         {
-            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
-            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[0]);
+            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[1]);
             // An input that is not found gives no change.
             if ( locParameter_Info1 == null || locParameter_Info2 == null)
                 return null;
@@ -1399,13 +1398,12 @@ namespace ConfigPlugin
                 int param2 = Int32.Parse( locParameter_Info2.pubParameterValue);
                 if ( param2 != 0)
                 {
-                    int result = ( param1/param2);
-                    return result.ToString();
+                    return ( param1/param2).ToString();
                 }
             }
             else
             {
-                ;// type missmath
+                ;// type mismatch
             }
             return null;
         }
@@ -1413,10 +1411,10 @@ namespace ConfigPlugin
         /// Joins three constants around two values: c1 + v1 + c2 + v2 + c3. For example, "(", "5",
         /// ",", "6", ")" gives "(5,6)". The constant list needs at least three entries.
         /// </summary>
-        private string prvP1AndP2ToString( int parSectoinCount, ArrayList parParameterList, ArrayList parConstantStringList)
+        private string prvP1AndP2ToString( int parSectionCount, ArrayList parParameterList, ArrayList parConstantStringList)
         {
-            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
-            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[1]);
+            Parameter_Info locParameter_Info1 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[0]);
+            Parameter_Info locParameter_Info2 = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[1]);
             // An input that is not found gives no change.
             if ( locParameter_Info1 == null || locParameter_Info2 == null)
                 return null;
@@ -1432,9 +1430,9 @@ namespace ConfigPlugin
         /// The match ignores case, but the replacement is returned exactly as written. If there is
         /// no match, the result is null.
         /// </summary>
-        private string prvIfStr1EqualParameterValueThanChangeToStr2( int parSectoinCount, ArrayList parParameterList, ArrayList parConstantStringList)
+        private string prvIfStr1EqualParameterValueThanChangeToStr2( int parSectionCount, ArrayList parParameterList, ArrayList parConstantStringList)
         {
-            Parameter_Info locParameter_Info = prvGetParameter_Info( parSectoinCount, (Parameter_FullName) parParameterList[0]);
+            Parameter_Info locParameter_Info = prvGetParameter_Info( parSectionCount, (Parameter_FullName) parParameterList[0]);
             if ( locParameter_Info == null)
                 return null;
 
@@ -1451,7 +1449,7 @@ namespace ConfigPlugin
             return null;
         }
         
-        private string prvUnknownFormula( int parSectoinCount, string parSectionName, string parParameterName)
+        private string prvUnknownFormula( int parSectionCount, string parSectionName, string parParameterName)
         {
             return null;
         }
@@ -1529,19 +1527,19 @@ namespace ConfigPlugin
             return true;
         }
 
-        public bool pubSetParameterValue1( Parameter_Value parParameter_Value)
+        public bool pubSetExternalParameterValue( Parameter_Value parParameter_Value)
         {
             int locSectionCount = parParameter_Value.pubSectionCount;
             int locParameterCount = parParameter_Value.pubParameterCount;
             string locValue = parParameter_Value.pubParameterValue;
-            return pubSetParameterValue1( locSectionCount, locParameterCount, locValue);
+            return pubSetExternalParameterValue( locSectionCount, locParameterCount, locValue);
         }
 
         /// <summary>
         /// Sets an externally supplied value as already saved. No dependencies run and Save stays
         /// as it was.
         /// </summary>
-        public bool pubSetParameterValue1( int parSectionCount, int parParameterCount, string parValue)
+        public bool pubSetExternalParameterValue( int parSectionCount, int parParameterCount, string parValue)
         {
             int locParameterCount = parParameterCount+1;
             FullParameter_Info locFullParameter_Info = prvFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
@@ -1944,14 +1942,12 @@ namespace ConfigPlugin
 
         public AttributeCollection GetAttributes()
         {
-            AttributeCollection locAttributeCollection = TypeDescriptor.GetAttributes(this, true);
-            return locAttributeCollection;
+            return TypeDescriptor.GetAttributes(this, true);
         }
 
         public string GetComponentName()
         {
-            string locComponentName = TypeDescriptor.GetComponentName(this,true);
-            return locComponentName;
+            return TypeDescriptor.GetComponentName(this,true);
         }
 
         public TypeConverter GetConverter()

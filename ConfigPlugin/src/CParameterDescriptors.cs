@@ -35,8 +35,7 @@ namespace ConfigPlugin {
 
 		override public Type ComponentType {
 			get {
-				Type locStringType = typeof(string);
-				return locStringType;
+				return typeof(string);
 			}
 		}
 
@@ -83,16 +82,12 @@ namespace ConfigPlugin {
 		/// </summary>
 		override public void SetValue(object component, object value) {
 			string locString = value.ToString();
-			string locMessage;
-			DialogResult locDialogResult;
 			if (locString.Length > pubMaxLength) {
-				locMessage = string.Format("Too long string, maximum length = {0}", pubMaxLength);
-				locDialogResult = MessageBox.Show(pubBaseForm, locMessage, "Too long string", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+				MessageBox.Show(pubBaseForm, string.Format("Too long string, maximum length = {0}", pubMaxLength), "Too long string", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
 			} else {
 				for (int i = 0; i < pubDisabledChars.Length; i++) {
 					if (locString.IndexOf(pubDisabledChars[i]) != -1) {
-						locMessage = string.Format("Wrong character = {0}", pubDisabledChars[i]);
-						locDialogResult = MessageBox.Show(pubBaseForm, locMessage, "Wrong character", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+						MessageBox.Show(pubBaseForm, string.Format("Wrong character = {0}", pubDisabledChars[i]), "Wrong character", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
 						return;
 					}
 				}
@@ -101,7 +96,7 @@ namespace ConfigPlugin {
 				// Synthetic rows (pubReal false) change locally only and are never sent to the
 				// logger.
 				if (pubReal) {
-					bool locOk = pubOnChangeValue(pubSectnCount, pubParamCount, pubParamValue, false);
+					pubOnChangeValue(pubSectnCount, pubParamCount, pubParamValue, false);
 				}
 			}
 		}
@@ -212,7 +207,7 @@ namespace ConfigPlugin {
 			pubFormat += pubPrecision;
 
 			try {
-				pubMaximumValue = float.Parse(parMaximumValue.ToString(), CConfigControl.pubNumberFormatInfo);
+				pubMaximumValue = float.Parse(parMaximumValue, CConfigControl.pubNumberFormatInfo);
 			}
 			catch (Exception) {
 				// Unparseable limits leave that side open, at float.MaxValue or float.MinValue.
@@ -220,7 +215,7 @@ namespace ConfigPlugin {
 			}
 
 			try {
-				pubMinimumValue = float.Parse(parMinimumValue.ToString(), CConfigControl.pubNumberFormatInfo);
+				pubMinimumValue = float.Parse(parMinimumValue, CConfigControl.pubNumberFormatInfo);
 			}
 			catch (Exception) {
 				pubMinimumValue = float.MinValue;
@@ -229,7 +224,7 @@ namespace ConfigPlugin {
 
 
 			try {
-				pubDefaultValue = float.Parse(parParamDefault.ToString(), CConfigControl.pubNumberFormatInfo);
+				pubDefaultValue = float.Parse(parParamDefault, CConfigControl.pubNumberFormatInfo);
 			}
 			catch (Exception) {
 				pubDefaultValue = 0;
@@ -241,7 +236,7 @@ namespace ConfigPlugin {
 				parParamCurValue != "no" &&
 				parParamCurValue != "off") {
 				try {
-					prvCurrentValue = float.Parse(parParamCurValue.ToString(), CConfigControl.pubNumberFormatInfo);
+					prvCurrentValue = float.Parse(parParamCurValue, CConfigControl.pubNumberFormatInfo);
 				}
 				catch (Exception) {
 					prvCurrentValue = pubDefaultValue;
@@ -301,7 +296,7 @@ namespace ConfigPlugin {
 
 					prvCurrentValue = locNewValue;
 					if (pubReal) {
-						bool locOk = pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue.ToString(pubFormat, CConfigControl.pubNumberFormatInfo), false);
+						pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue.ToString(pubFormat, CConfigControl.pubNumberFormatInfo), false);
 					}
 				}
 			} else {
@@ -311,7 +306,7 @@ namespace ConfigPlugin {
 					pubDisable = true;
 					pubDisableString = locString;
 					if (pubReal) {
-						bool locOk = pubOnChangeValue(pubSectnCount, pubParamCount, pubDisableString, false);
+						pubOnChangeValue(pubSectnCount, pubParamCount, pubDisableString, false);
 					}
 				}
 			}

@@ -97,7 +97,7 @@ namespace ConfigPlugin {
 			}
 		}
 
-		public bool NeedThisConnection(string parConnectioName) {
+		public bool NeedThisConnection(string parConnectionName) {
 			return false;
 		}
 
@@ -182,8 +182,8 @@ namespace ConfigPlugin {
 					continue;
 
 				// +1 because of the Section Name line
-				int locParamaterNumber = locFullSectionInfo.pubParameterNumber + 1;
-				locFullSectionInfo.pubParameter_Info = new FullParameter_Info[locParamaterNumber];
+				int locParameterNumber = locFullSectionInfo.pubParameterNumber + 1;
+				locFullSectionInfo.pubParameter_Info = new FullParameter_Info[locParameterNumber];
 				// pubCount is set only for sections that reach this line, so skipped sections keep
 				// 0.
 				locFullSectionInfo.pubCount = locCountSection;
@@ -197,7 +197,7 @@ namespace ConfigPlugin {
 
 				// Slot 0 holds the section name, so logger parameter k goes in slot k+1 and
 				// pubCount stores k for calls back to the logger.
-				for (int locCountParameter = 1; locCountParameter < locParamaterNumber; locCountParameter++) {
+				for (int locCountParameter = 1; locCountParameter < locParameterNumber; locCountParameter++) {
 					prvFullSectionInfo[locCountSection].pubParameter_Info[locCountParameter] = new FullParameter_Info(prvILoggerConfig.GetParameter_Info(locCountSection, locCountParameter - 1));
 					prvFullSectionInfo[locCountSection].pubParameter_Info[locCountParameter].pubCount = locCountParameter - 1;
 				}

@@ -77,7 +77,7 @@ namespace ConfigPlugin
 			{
 				// Literal i carries alias i, so the aliases list must be at least as long as the
 				// values list.
-				prvEnumBuilder.DefineLiteral((string)parPossibleValuesAliases[i],(Object)i);
+				prvEnumBuilder.DefineLiteral((string)parPossibleValuesAliases[i],i);
 				string TempStr = ((string) prvPossibleValues[i]).ToLower();
 				if(TempStr == TempValue)   prvDefaultValue = i;
 				if(TempStr == TempCurVal)  prvCurrentValue = i;
@@ -95,14 +95,12 @@ namespace ConfigPlugin
 		{get{return prvEnumType;}}
 		public override void SetValue(object component,object value) 
 		{	
-			bool retVal;
-			
 			// The grid hands back the literal's index, which selects the value string reported
 			// below.
 			if (prvCurrentValue != (Int32) value) 
 			{
 				prvCurrentValue = (Int32) value;
-				if(pubReal) retVal = pubOnChangeValue(pubSectnCount,pubParamCount,(string) prvPossibleValues[prvCurrentValue],false);
+				if(pubReal) pubOnChangeValue(pubSectnCount,pubParamCount,(string) prvPossibleValues[prvCurrentValue],false);
 			}
 		}
 	}

@@ -25,7 +25,7 @@ namespace ConfigPlugin
             if (prvDisable == true) return "off";
             else
             {
-                prvDateTimeString = prvDateTimePicker.Text.ToString();
+                prvDateTimeString = prvDateTimePicker.Text;
                 return prvDateTimeString;
             }
         }

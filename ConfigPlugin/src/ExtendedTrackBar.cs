@@ -28,19 +28,18 @@ namespace ConfigPlugin
 
         public void pubSetCurrentValue()
         {
-            int v = prvTrackBar.Value;
             // Maps the slider position back to the range. Example: min 0, max 10, Maximum 100,
             // position 25 gives 2.5.
-            prvCurrentValue = prvMinimumValue + (((float)v / (float)prvTrackBar.Maximum) * (prvMaximumValue - prvMinimumValue));
+            prvCurrentValue = prvMinimumValue + (((float)prvTrackBar.Value / prvTrackBar.Maximum) * (prvMaximumValue - prvMinimumValue));
 
-            float vBV;
+            float dBV;
 
             // dBV is computed as 2 * (dBm - 3.2385375); for 0 dBm the label shows -6.48 with
             // precision 2.
-            vBV = prvCurrentValue - (float) 3.2385375;
-            vBV = vBV + vBV;
+            dBV = prvCurrentValue - 3.2385375f;
+            dBV = dBV + dBV;
 
-            prvCurLabel.Text = prvCurrentValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBm (" + vBV.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBV)";
+            prvCurLabel.Text = prvCurrentValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBm (" + dBV.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBV)";
         }
 
         public object pubGetCurrentValue()
@@ -86,12 +85,12 @@ namespace ConfigPlugin
             prvMinLabel.Text = prvMinimumValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo);
             prvMaxLabel.Text = prvMaximumValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo);
 
-            float vBV;
+            float dBV;
 
-            vBV = prvCurrentValue - (float) 3.2385375;
-            vBV = vBV + vBV;
+            dBV = prvCurrentValue - 3.2385375f;
+            dBV = dBV + dBV;
 
-            prvCurLabel.Text = prvCurrentValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBm (" + vBV.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBV)";
+            prvCurLabel.Text = prvCurrentValue.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBm (" + dBV.ToString(prvFormat, CConfigControl.pubNumberFormatInfo) + "dBV)";
 
             // Without the option the checkbox is never created, so disable state is forced to
             // false and never touches it.

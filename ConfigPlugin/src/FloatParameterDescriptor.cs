@@ -52,7 +52,7 @@ namespace ConfigPlugin
 
             try
             {
-                pubMaximumValue = Single.Parse(parMaximumValue.ToString(), CConfigControl.pubNumberFormatInfo);
+                pubMaximumValue = Single.Parse(parMaximumValue, CConfigControl.pubNumberFormatInfo);
             }
             catch (Exception)
             {
@@ -63,7 +63,7 @@ namespace ConfigPlugin
 
             try
             {
-                pubMinimumValue = Single.Parse(parMinimumValue.ToString(), CConfigControl.pubNumberFormatInfo);
+                pubMinimumValue = Single.Parse(parMinimumValue, CConfigControl.pubNumberFormatInfo);
             }
             catch (Exception)
             {
@@ -72,7 +72,7 @@ namespace ConfigPlugin
 
             try
             {
-                prvDefaultValue = Single.Parse(parParamDefault.ToString(), CConfigControl.pubNumberFormatInfo);
+                prvDefaultValue = Single.Parse(parParamDefault, CConfigControl.pubNumberFormatInfo);
             }
             catch (Exception)
             {
@@ -81,7 +81,7 @@ namespace ConfigPlugin
 
             try
             {
-                prvCurrentValue = Single.Parse(parParamCurValue.ToString(), CConfigControl.pubNumberFormatInfo);
+                prvCurrentValue = Single.Parse(parParamCurValue, CConfigControl.pubNumberFormatInfo);
             }
             catch (Exception)
             {
@@ -125,9 +125,8 @@ namespace ConfigPlugin
                 prvCurrentValue = newValue;
                 if (pubReal == true)
                 {
-                    bool stmp;
                     // Reports the rounded text, e.g. 2.456 with precision 2 is sent as "2.46".
-                    stmp = pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue.ToString(pubFormat,CConfigControl.pubNumberFormatInfo), false);
+                    pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue.ToString(pubFormat,CConfigControl.pubNumberFormatInfo), false);
                 }
             }
 		}

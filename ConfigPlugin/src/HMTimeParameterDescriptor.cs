@@ -25,10 +25,9 @@ namespace ConfigPlugin
         }
         public override void pubSetDefault(string parParamValue)
         {
-        	string val=parParamValue;
-        	if(val==pubDefaultValue) return;
-            pubSetCurrentValue(val);
-            pubDefaultValue = val;
+        	if(parParamValue==pubDefaultValue) return;
+            pubSetCurrentValue(parParamValue);
+            pubDefaultValue = parParamValue;
         }
 
         public HMTimeParameterDescriptor(string parParamAlias, string parParamCurValue, string parParamDefault, string parFormat, bool parEnableDisable)
@@ -80,8 +79,7 @@ namespace ConfigPlugin
 
                     if (pubReal == true)
                     {
-                        bool stmp;
-                        stmp = pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue, false);
+                        pubOnChangeValue(pubSectnCount, pubParamCount, prvCurrentValue, false);
                     }
                 }
             }
@@ -95,8 +93,7 @@ namespace ConfigPlugin
 
                     if (pubReal == true)
                     {
-                        bool stmp;
-                        stmp = pubOnChangeValue(pubSectnCount, pubParamCount, pubDisableString, false);
+                        pubOnChangeValue(pubSectnCount, pubParamCount, pubDisableString, false);
                     }
                 }
             }

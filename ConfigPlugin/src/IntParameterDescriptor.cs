@@ -39,13 +39,13 @@ namespace ConfigPlugin
 		{
 			// A missing or unparsable bound leaves that side open, at int.MaxValue or
 			// int.MinValue.
-			try{pubMaximumValue = int.Parse(parMaximumValue.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{pubMaximumValue = int.Parse(parMaximumValue,System.Globalization.NumberStyles.Integer);}
 			catch(Exception){pubMaximumValue = int.MaxValue;}
 					
-			try{pubMinimumValue = int.Parse(parMinimumValue.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{pubMinimumValue = int.Parse(parMinimumValue,System.Globalization.NumberStyles.Integer);}
 			catch(Exception){pubMinimumValue = int.MinValue;}
 
-			try{prvDefaultValue = int.Parse(parParamDefault.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{prvDefaultValue = int.Parse(parParamDefault,System.Globalization.NumberStyles.Integer);}
 			catch(Exception){prvCurrentValue = prvDefaultValue;}
 
 			// A current value that fails to parse falls back to the default parsed just above, so
@@ -53,9 +53,9 @@ namespace ConfigPlugin
 			try
 			{
 				if(parIsHexadecimal)
-					prvCurrentValue = int.Parse(parParamCurValue.ToString(),System.Globalization.NumberStyles.HexNumber);
+					prvCurrentValue = int.Parse(parParamCurValue,System.Globalization.NumberStyles.HexNumber);
 				else
-					prvCurrentValue = int.Parse(parParamCurValue.ToString(),System.Globalization.NumberStyles.Integer);
+					prvCurrentValue = int.Parse(parParamCurValue,System.Globalization.NumberStyles.Integer);
 			}
 			catch(Exception){prvCurrentValue = prvDefaultValue;}
 			
@@ -72,7 +72,6 @@ namespace ConfigPlugin
 		public override void SetValue(object component,object value)
 		{			  
 			int TempValue = prvCurrentValue;
-			bool retVal;
 			
 			try
 			{
@@ -94,9 +93,9 @@ namespace ConfigPlugin
 				prvCurrentValue = TempValue;
 				// Hex is reported to the owner in lowercase, while GetValue shows it in uppercase.
 				if(pubIsHexadecimal)
-				    { if(pubReal) retVal = pubOnChangeValue(pubSectnCount,pubParamCount,prvCurrentValue.ToString("x"),false);}
+				    { if(pubReal) pubOnChangeValue(pubSectnCount,pubParamCount,prvCurrentValue.ToString("x"),false);}
 				 else
-				 if(pubReal) retVal = pubOnChangeValue(pubSectnCount,pubParamCount,prvCurrentValue.ToString(),false);
+				 if(pubReal) pubOnChangeValue(pubSectnCount,pubParamCount,prvCurrentValue.ToString(),false);
 			}
 		}
 	}
@@ -138,15 +137,15 @@ namespace ConfigPlugin
 							IsHex   = ((IntParameterDescriptor) context.PropertyDescriptor).pubIsHexadecimal;
 							// Maximum is set before Minimum; the value is set last so it is
 							// checked against both bounds.
-							myNumericUpDown.Maximum = (Decimal) Maximum;
-							myNumericUpDown.Minimum = (Decimal) Minimum;
+							myNumericUpDown.Maximum = Maximum;
+							myNumericUpDown.Minimum = Minimum;
 							if(IsHex)
 							{
 								myNumericUpDown.Hexadecimal = true;
-								myNumericUpDown.Value = (Decimal) int.Parse(value.ToString(),System.Globalization.NumberStyles.HexNumber);
+								myNumericUpDown.Value = int.Parse(value.ToString(),System.Globalization.NumberStyles.HexNumber);
 							}
 							else
-								myNumericUpDown.Value = (Decimal) int.Parse(value.ToString(),System.Globalization.NumberStyles.Integer);
+								myNumericUpDown.Value = int.Parse(value.ToString(),System.Globalization.NumberStyles.Integer);
 							svc.DropDownControl(myNumericUpDown);
 							return Convert.ToInt32(myNumericUpDown.Value);
 						}

@@ -30,20 +30,14 @@ namespace ConfigPlugin
 
             if (str.Length > pubMaxLength)
             {
-                string strres;
-
-                strres = String.Format("Too long string, maximum length = {0}", pubMaxLength);
-                DialogResult res = MessageBox.Show(pubBaseForm, strres, "Too long string", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+                MessageBox.Show(pubBaseForm, String.Format("Too long string, maximum length = {0}", pubMaxLength), "Too long string", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
                 return;
             }
 
             for (int i = 0; i < pubDisabledChars.Length; i++)
                 if (str.IndexOf(pubDisabledChars[i]) != -1)
                 {
-                    string strres;
-
-                    strres = String.Format("Wrong character = {0}", pubDisabledChars[i]);
-                    DialogResult res = MessageBox.Show(pubBaseForm, strres, "Wrong character", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+                    MessageBox.Show(pubBaseForm, String.Format("Wrong character = {0}", pubDisabledChars[i]), "Wrong character", MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
                     return;
                 }
 
@@ -55,8 +49,7 @@ namespace ConfigPlugin
 
             if (pubReal == true)
             {
-                bool stmp;
-                stmp = pubOnChangeValue(pubSectnCount, pubParamCount, pubParamValue, false);
+                pubOnChangeValue(pubSectnCount, pubParamCount, pubParamValue, false);
             }
 		}
 	}
@@ -83,9 +76,7 @@ namespace ConfigPlugin
 
             // The current list string seeds the editor, and the editor's rebuilt string becomes
             // the new value, which SetValue then validates.
-            string stmp = ((ListParameterDescriptor)context.PropertyDescriptor).pubParamValue;
-            
-            using(ExtendedListBox dd = new ExtendedListBox(stmp))
+            using(ExtendedListBox dd = new ExtendedListBox(((ListParameterDescriptor)context.PropertyDescriptor).pubParamValue))
             {
               wfes.DropDownControl(dd);
               return dd.pubStringList;

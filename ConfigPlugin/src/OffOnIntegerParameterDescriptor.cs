@@ -38,13 +38,13 @@ namespace ConfigPlugin
 												     string parMaximumValue,string parMinimumValue,
 												     bool   parIsHexadecimal,bool   parEnableDisable):base(parParamAlias)
 		{
-			try{pubMaximumValue = int.Parse(parMaximumValue.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{pubMaximumValue = int.Parse(parMaximumValue,System.Globalization.NumberStyles.Integer);}
 			catch(Exception){pubMaximumValue = int.MaxValue;}
 					
-			try{pubMinimumValue = int.Parse(parMinimumValue.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{pubMinimumValue = int.Parse(parMinimumValue,System.Globalization.NumberStyles.Integer);}
 			catch(Exception) {pubMinimumValue = int.MinValue;}
 
-			try{pubDefaultValue = int.Parse(parParamDefault.ToString(),System.Globalization.NumberStyles.Integer);}
+			try{pubDefaultValue = int.Parse(parParamDefault,System.Globalization.NumberStyles.Integer);}
 			catch(Exception) {pubDefaultValue = 0;}
 
 			prvCurrentValue = parParamCurValue;
@@ -141,7 +141,7 @@ namespace ConfigPlugin
 		{
 			System.Windows.Forms.Design.IWindowsFormsEditorService svc = (System.Windows.Forms.Design.IWindowsFormsEditorService)
 																   provider.GetService(typeof(System.Windows.Forms.Design.IWindowsFormsEditorService));
-			bool    EnDisEn,disable;
+			bool    EnableDisable,disable;
 			int     Maximum,Minimum,Default;
 			bool    IsHex;
 			string  EditedValue;
@@ -151,7 +151,7 @@ namespace ConfigPlugin
 				return null;} 
 			else
 			{
-				EnDisEn      = ((OffOnIntegerParameterDescriptor) context.PropertyDescriptor).pubEnableDisable;
+				EnableDisable      = ((OffOnIntegerParameterDescriptor) context.PropertyDescriptor).pubEnableDisable;
 				disable      = ((OffOnIntegerParameterDescriptor) context.PropertyDescriptor).pubDisable;
 				Maximum      = ((OffOnIntegerParameterDescriptor) context.PropertyDescriptor).pubMaximumValue;
 				Minimum      = ((OffOnIntegerParameterDescriptor) context.PropertyDescriptor).pubMinimumValue;
@@ -167,7 +167,7 @@ namespace ConfigPlugin
 				else EditedValue = value.ToString();
 				
 				
-				TempExtInt   = new ExtendedInteger(EditedValue,Maximum,Minimum,IsHex,EnDisEn,disable);
+				TempExtInt   = new ExtendedInteger(EditedValue,Maximum,Minimum,IsHex,EnableDisable,disable);
 			try
 			{			
 				svc.DropDownControl(TempExtInt);
@@ -222,7 +222,7 @@ namespace ConfigPlugin
 			InitializeComponent();
 
 			// The value is set again here, read as InitializeComponent reads it, hex included.
-			prvNumericUpDown.Value = (Decimal) int.Parse(parCurrentValue,parIsHexadecimal ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer);
+			prvNumericUpDown.Value = int.Parse(parCurrentValue,parIsHexadecimal ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer);
 			if(prvEnableDisable)
 			{
 				prvDisable = parDisable;
@@ -277,15 +277,15 @@ namespace ConfigPlugin
 			this.prvNumericUpDown.Size = new System.Drawing.Size(this.Width, 20);
 			this.prvNumericUpDown.Dock = System.Windows.Forms.DockStyle.Top;
 			this.prvNumericUpDown.TabIndex = 0;
-			this.prvNumericUpDown.Maximum = (Decimal) prvMaximumValue;
-			this.prvNumericUpDown.Minimum = (Decimal) prvMinimumValue;
+			this.prvNumericUpDown.Maximum = prvMaximumValue;
+			this.prvNumericUpDown.Minimum = prvMinimumValue;
 			if(prvIsHexadecimal)
 			{
 				this.prvNumericUpDown.Hexadecimal = true;
-				this.prvNumericUpDown.Value = (Decimal) int.Parse(prvCurrentValue,System.Globalization.NumberStyles.HexNumber);
+				this.prvNumericUpDown.Value = int.Parse(prvCurrentValue,System.Globalization.NumberStyles.HexNumber);
 			}
 			else 
-				this.prvNumericUpDown.Value = (Decimal) int.Parse(prvCurrentValue,System.Globalization.NumberStyles.Integer);
+				this.prvNumericUpDown.Value = int.Parse(prvCurrentValue,System.Globalization.NumberStyles.Integer);
 
 			this.Controls.Add(this.prvNumericUpDown);
 			this.Name = "ExtendedInteger";

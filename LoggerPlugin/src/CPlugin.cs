@@ -78,8 +78,8 @@ namespace LoggerPlugin {
         /// <summary>
         /// Only the config plug-in connection is requested.
         /// </summary>
-        public bool NeedThisConnection(string parConnectioName) {
-            return parConnectioName == "ConfigPluginConnection";
+        public bool NeedThisConnection(string parConnectionName) {
+            return parConnectionName == "ConfigPluginConnection";
         }
 
         /// <summary>

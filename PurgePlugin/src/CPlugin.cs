@@ -87,9 +87,9 @@ namespace PurgePlugin
         /// <summary>
         /// Only the config plugin connection is requested.
         /// </summary>
-        public  bool        NeedThisConnection( string parConnectioName ) 
+        public  bool        NeedThisConnection( string parConnectionName ) 
         {
-                            if( parConnectioName == "ConfigPluginConnection"   )
+                            if( parConnectionName == "ConfigPluginConnection"   )
                                 return true;
                             else
                                 return false;

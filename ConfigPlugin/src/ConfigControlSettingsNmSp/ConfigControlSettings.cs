@@ -119,7 +119,7 @@ namespace ConfigControlSettingsNmSp {
 			}
 		}
 
-		public void pubCompareAndAddNonExistenSettings(ArrayList parParameters) {
+		public void pubCompareAndAddNonExistentSettings(ArrayList parParameters) {
 			int locParametersCount = parParameters.Count;
 			for (int i = 0; i < locParametersCount; i++)
 				pubFindParameter((ParameterSettings)parParameters[i]);
@@ -159,7 +159,7 @@ namespace ConfigControlSettingsNmSp {
 				// merged in; existing values are kept.
 				object locDefault = prtReadSettings("ConfigControlSettings.def", typeof(ConfigControlSettings));
 				if (locDefault != null)
-					((ConfigControlSettings)locFormApplicationSettings).pubCompareAndAddNonExistenSettings((ConfigControlSettings)locDefault);
+					((ConfigControlSettings)locFormApplicationSettings).pubCompareAndAddNonExistentSettings((ConfigControlSettings)locDefault);
 			}
 
 			return locFormApplicationSettings;
@@ -175,7 +175,7 @@ namespace ConfigControlSettingsNmSp {
 			pubSections = new ArrayList();
 		}
 
-		public void pubCompareAndAddNonExistenSettings(ConfigControlSettings o) {
+		public void pubCompareAndAddNonExistentSettings(ConfigControlSettings o) {
 			int locSectionCount = o.pubSections.Count;
 			for (int i = 0; i < locSectionCount; i++) {
 				pubFindSection((SectionSettings)o.pubSections[i]);
@@ -199,7 +199,7 @@ namespace ConfigControlSettingsNmSp {
 			if (i == locSectionCount)
 				locSection = new SectionSettings(parSection);
 
-			locSection.pubCompareAndAddNonExistenSettings(parSection.pubParameters);
+			locSection.pubCompareAndAddNonExistentSettings(parSection.pubParameters);
 
 			if (i == locSectionCount)
 				pubSections.Add(locSection);
