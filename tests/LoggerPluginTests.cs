@@ -94,7 +94,7 @@ namespace Tests {
 			Assert.Equal(new[] { 4, 4 }, locTabs.TabPages.Cast<TabPage>().Select(parPage => parPage.Controls.OfType<VuMeter>().Count()));
 			prvMenu(2);
 			Assert.False(locTabs.Visible);
-			Assert.Equal(8, prvControl.Controls.Find("panel1", false)[0].Controls.OfType<VuMeter>().Count());
+			Assert.Equal(8, prvControl.Controls.Find("prvSinglePagePanel", false)[0].Controls.OfType<VuMeter>().Count());
 		}
 
 		[Fact]

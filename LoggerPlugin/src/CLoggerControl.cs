@@ -14,11 +14,11 @@ namespace LoggerPlugin
 	{
 		public static System.Globalization.NumberFormatInfo pubNumberFormatInfo = new System.Globalization.NumberFormatInfo();
 
-		private System.Windows.Forms.Panel panel1;
+		private System.Windows.Forms.Panel prvSinglePagePanel;
 
 		public  LoggerPluginConfig prvLoggerPluginConfig;
 
-		private int prvWholeLinesNumberPer= 0;
+		private int prvBuiltLinesNumber= 0;
 
 		private System.Windows.Forms.MenuItem prvMenuItemSettings;
 		private System.Windows.Forms.MenuItem prvMenuItemLinesInfo;
@@ -49,10 +49,10 @@ namespace LoggerPlugin
 		VuChannel[] prvChannel= null;
 
 		// View mode
-		ViewModes           prvCheckedMenuItem = ViewModes.undefinedView;
-		MetersViewModes     prvCheckedMenuItem1 = MetersViewModes.undefinedView;
+		ViewModes           prvViewMode = ViewModes.undefinedView;
+		MetersViewModes     prvMetersViewMode = MetersViewModes.undefinedView;
 
-		// Loger status items
+		// Logger status items
 		string  prvLoggerModel= null;
 		string  prvAppVersion= null;
 		string  prvCmpVersion= null;
@@ -162,7 +162,7 @@ namespace LoggerPlugin
 			VuMeter locVuMeter= locChannel.pubLevel[locEvent.pubLineNumber];
 			if(locVuMeter == null)
 				return;
-			locVuMeter.pubSetTriggerLevel((float)locEvent.pubTrigerLevel);
+			locVuMeter.pubSetTriggerLevel(locEvent.pubTrigerLevel);
 		}
 
 		public void pubVoxModeEvent(LoggerPluginTypes.VoxModeEventArgs locEvent)
@@ -250,14 +250,14 @@ namespace LoggerPlugin
 		{
 			// The input is lower-cased first, so the upper-case alternatives below never match and
 			// any casing of a known word is accepted. An unknown mode becomes an empty string.
-			string ptr = parLineMode.ToLower();
+			string locLineMode = parLineMode.ToLower();
 
-			if(ptr == "continuous" || ptr == "cnt")	return "CNT";
-			else if(ptr == "vox")		            return "VOX";
-			else if(ptr == "off"        || ptr == "disable")  		        return "OFF";
-			else if(ptr == "loopstart"  || ptr == "lps" || ptr == "LPS")	return "LPS";
-			else if(ptr == "external"   || ptr == "ext" || ptr == "EXT")	return "EXT";
-			else if(ptr == "complex"    || ptr == "cmp" || ptr == "CMP")	return "CMP";
+			if(locLineMode == "continuous" || locLineMode == "cnt")	return "CNT";
+			else if(locLineMode == "vox")		            return "VOX";
+			else if(locLineMode == "off"        || locLineMode == "disable")  		        return "OFF";
+			else if(locLineMode == "loopstart"  || locLineMode == "lps" || locLineMode == "LPS")	return "LPS";
+			else if(locLineMode == "external"   || locLineMode == "ext" || locLineMode == "EXT")	return "EXT";
+			else if(locLineMode == "complex"    || locLineMode == "cmp" || locLineMode == "CMP")	return "CMP";
 			else return "";
 		}
 
@@ -281,14 +281,12 @@ namespace LoggerPlugin
 		/// </summary>
 		private string prvExpandLineMode(string parLineMode)
 		{
-			string ptr = parLineMode;
-
-			if(ptr == "CNT") return "continuous";
-			else if(ptr == "VOX")		    return "vox";
-			else if(ptr == "OFF")  		    return "disable";
-			else if(ptr == "LPS")	return "loopstart";
-			else if(ptr == "EXT")	return "external";
-			else if(ptr == "CMP")	return "complex";
+			if(parLineMode == "CNT") return "continuous";
+			else if(parLineMode == "VOX")		    return "vox";
+			else if(parLineMode == "OFF")  		    return "disable";
+			else if(parLineMode == "LPS")	return "loopstart";
+			else if(parLineMode == "EXT")	return "external";
+			else if(parLineMode == "CMP")	return "complex";
 			return null;
 		}
 		
@@ -381,7 +379,7 @@ namespace LoggerPlugin
 
 		public void pubInitializeControl()
 		{
-            panel1.SuspendLayout();
+            prvSinglePagePanel.SuspendLayout();
 			// Order matters: the meters and the status labels must exist before the saved view
 			// modes are applied, because the switch methods show or hide them. The menu items must
 			// be created first of all, since the switches set their Checked state and a rebuild of
@@ -393,9 +391,9 @@ namespace LoggerPlugin
 	
 			prvSwitchViewMode(prvLoggerPluginConfig.pubViewMode);
 			prvSwitchMetersViewMode(prvLoggerPluginConfig.pubMetersViewMode);
-			panel1.BackColor= System.Drawing.SystemColors.ControlText;
-			panel1.ForeColor= System.Drawing.SystemColors.ActiveCaptionText;
-            panel1.ResumeLayout();
+			prvSinglePagePanel.BackColor= System.Drawing.SystemColors.ControlText;
+			prvSinglePagePanel.ForeColor= System.Drawing.SystemColors.ActiveCaptionText;
+            prvSinglePagePanel.ResumeLayout();
 		}
 
 		public MenuItem[] pubGetMenuItems()
@@ -470,14 +468,15 @@ namespace LoggerPlugin
 				return false;
             }
 
-            // Every return below first clears prvIsValidInSide and resumes panel1 layout, so the
-            // guard and the suspend count stay balanced. A new early exit must do both.
-            panel1.SuspendLayout();
+            // Every return below first clears prvIsValidInSide and resumes prvSinglePagePanel
+            // layout, so the guard and the suspend count stay balanced. A new early exit must do
+            // both.
+            prvSinglePagePanel.SuspendLayout();
             prvIsValidInSide = true;
 			if(prvIReflectionControl == null || prvICommon == null)
             {
                 prvIsValidInSide = false;
-                panel1.ResumeLayout();
+                prvSinglePagePanel.ResumeLayout();
                 return false;
             }
 			
@@ -495,26 +494,26 @@ namespace LoggerPlugin
 				prvInitializeVuMeters();
                if (prvMenuItemLinesInfo.Checked) 
                 {
-                    if (prvCheckedMenuItem1 == MetersViewModes.SingleView)
+                    if (prvMetersViewMode == MetersViewModes.SingleView)
                         prvShowSinglePageView();
-                    else if (prvCheckedMenuItem1 == MetersViewModes.MultiView)
+                    else if (prvMetersViewMode == MetersViewModes.MultiView)
                         prvShowItemMultiPageView();
 					prvShowVuMeters();
                 }
 
                 prvIsValidInSide = false;
-                panel1.ResumeLayout();
+                prvSinglePagePanel.ResumeLayout();
 				return true;
 			}
             else if (locIsInit)
             {
                 prvIsValidInSide = false;
-                panel1.ResumeLayout();
+                prvSinglePagePanel.ResumeLayout();
                 return true;
             }
 
             prvIsValidInSide = false;
-            panel1.ResumeLayout();
+            prvSinglePagePanel.ResumeLayout();
             return false;
 		}
 
@@ -572,16 +571,11 @@ namespace LoggerPlugin
 
 		private void  prvInitializeVuMeters()
 		{
-			float locMin= prvVuLevelMin;
-			float locRange= prvVuLevelRange;
-			float locGreen= prvGreenVuLevel;
-			float locYellow= prvYellowVuLevel;
-			string locPrecision= prvVuLevelPrecision;
-
 			int locTotalLines= 0;
 
-            // The previous tab control is removed and panel1 is cleared before the rebuild, so old
-            // meters are not left parented next to new ones; the old tabs and meters are disposed.
+            // The previous tab control is removed and prvSinglePagePanel is cleared before the
+            // rebuild, so old meters are not left parented next to new ones; the old tabs and
+            // meters are disposed.
             if (prvTabControl != null)
             {
                 this.Controls.Remove(prvTabControl);
@@ -589,7 +583,7 @@ namespace LoggerPlugin
             }
 		    if(prvChannel != null)
 		    {
-			    panel1.Controls.Clear();
+			    prvSinglePagePanel.Controls.Clear();
 			    foreach (VuChannel locOldChannel in prvChannel)
 				    if (locOldChannel != null)
 					    foreach (VuMeter locOldMeter in locOldChannel.pubLevel)
@@ -685,11 +679,11 @@ namespace LoggerPlugin
 					// enables changes in prvGetLoggerConfigParameters.
 					locArray[i].pubEnableChangeTriggerLevel(false);
 					locArray[i].pubSetTriggerLevel(locTriggerLevel);
-					locArray[i].pubSetVuLevelMin(locMin);
-					locArray[i].pubSetVuLevelRange(locRange);
-					locArray[i].pubSetGreenVuLevel(locGreen);
-					locArray[i].pubSetYellowVuLevel(locYellow);
-					locArray[i].pubSetVuLevelPrecision(locPrecision);
+					locArray[i].pubSetVuLevelMin(prvVuLevelMin);
+					locArray[i].pubSetVuLevelRange(prvVuLevelRange);
+					locArray[i].pubSetGreenVuLevel(prvGreenVuLevel);
+					locArray[i].pubSetYellowVuLevel(prvYellowVuLevel);
+					locArray[i].pubSetVuLevelPrecision(prvVuLevelPrecision);
 					locArray[i].Visible= false;
 					locArray[i].pubTriggerLevelHandler+= new TriggerLevelHandlerI(prvDrawTriggerEvent);
 					locArray[i].pubLineModeHandler+= new LineModeHandlerI(prvLineModeEvent);
@@ -701,7 +695,7 @@ namespace LoggerPlugin
 			}
             // This count bounds the line numbers that prvSetParameterValue will send to the config
             // service.
-            prvWholeLinesNumberPer = locTotalLines;
+            prvBuiltLinesNumber = locTotalLines;
 		}
 
 		private void prvDrawTriggerEvent(int parLineNumber, float parLevel)
@@ -776,7 +770,7 @@ namespace LoggerPlugin
 		{
 			if(prvILoggerConfig != null)
 			{
-				if(parLineNumber >= 0 && parLineNumber < prvWholeLinesNumberPer)
+				if(parLineNumber >= 0 && parLineNumber < prvBuiltLinesNumber)
 				{
 					// Config groups are named by the one-based line number padded to two digits.
 					// For example, line index 4 becomes "Line05".
@@ -893,16 +887,16 @@ namespace LoggerPlugin
                     if (locVuMeter[j] == null)
                         return;
             }
-			Point prvPoint;
-			Size  prvSize;
-			switch(prvCheckedMenuItem1)
+			Point locPoint;
+			Size  locSize;
+			switch(prvMetersViewMode)
 			{
 				case MetersViewModes.SingleView:
-					prvPoint= new Point(2, 2);
+					locPoint= new Point(2, 2);
 					// Each meter gets an equal share of the panel height with a 2-pixel gap. For
 					// example, with y = 152 and 6 lines, the height is (152 - 2) / 6 - 2 = 23, and
 					// each meter is placed 25 pixels below the previous one.
-					prvSize= new Size(x - 4, (y - 2)/prvWholeLinesNumber - 2);
+					locSize= new Size(x - 4, (y - 2)/prvWholeLinesNumber - 2);
 
                     for (int i = 0; i < prvChannelsNumber; i++)
                     {
@@ -915,9 +909,9 @@ namespace LoggerPlugin
                             return;
                         for (int j = 0; j < locLinesNumber; j++)
                         {
-                            locVuMeter[j].Size = prvSize;
-                            locVuMeter[j].Location = prvPoint;
-                            prvPoint.Y += prvSize.Height + 2;
+                            locVuMeter[j].Size = locSize;
+                            locVuMeter[j].Location = locPoint;
+                            locPoint.Y += locSize.Height + 2;
                         }
                     }
 					break;
@@ -928,19 +922,19 @@ namespace LoggerPlugin
                         // A channel whose count is 0 has a VuChannel but no meter to place.
                         if (locChannel == null || prvLinesNumberPerChannel[i] == 0)
                             continue;
-                        prvPoint = new Point(2, 2);
+                        locPoint = new Point(2, 2);
                         // In multi-page view each tab holds only its own channel, so the height is
                         // divided by that channel's line count instead of the total.
-                        prvSize = new Size(x - 4, (y-2)/prvLinesNumberPerChannel[i] - 2);
+                        locSize = new Size(x - 4, (y-2)/prvLinesNumberPerChannel[i] - 2);
                         int locLinesNumber = locChannel.pubLinesNumber;
                         VuMeter[] locVuMeter = locChannel.pubLevel;
                         if (locVuMeter == null)
                             return;
                         for (int j = 0; j < locLinesNumber; j++)
                         {
-                            locVuMeter[j].Size = prvSize;
-                            locVuMeter[j].Location = prvPoint;
-                            prvPoint.Y += prvSize.Height + 2;
+                            locVuMeter[j].Size = locSize;
+                            locVuMeter[j].Location = locPoint;
+                            locPoint.Y += locSize.Height + 2;
                         }
                     }
 					break;
@@ -954,10 +948,10 @@ namespace LoggerPlugin
 			// Choosing the active mode again does nothing. Otherwise the old mode is hidden and
 			// unchecked before the new one is shown and checked. The checkmarks update even when
 			// prvIsValid fails and nothing is shown.
-			if(prvCheckedMenuItem1 == parViewMode)
+			if(prvMetersViewMode == parViewMode)
 				return;
 
-			switch(prvCheckedMenuItem1)
+			switch(prvMetersViewMode)
 			{
 				case MetersViewModes.SingleView:
                     if (prvIsValid())
@@ -973,9 +967,9 @@ namespace LoggerPlugin
 					break;
 			}
 
-			prvCheckedMenuItem1= parViewMode;
+			prvMetersViewMode= parViewMode;
 
-			switch(prvCheckedMenuItem1)
+			switch(prvMetersViewMode)
 			{
 				case MetersViewModes.SingleView:
                     if (prvIsValid())
@@ -994,10 +988,10 @@ namespace LoggerPlugin
 		}
 		private void prvSwitchViewMode(ViewModes parViewMode)
 		{
-			if(prvCheckedMenuItem == parViewMode)
+			if(prvViewMode == parViewMode)
 				return;
 
-			switch(prvCheckedMenuItem)
+			switch(prvViewMode)
 			{
 				case ViewModes.loggerStatusView:
                     if (prvIsValid())
@@ -1013,9 +1007,9 @@ namespace LoggerPlugin
 					break;
 			}
 
-			prvCheckedMenuItem= parViewMode;
+			prvViewMode= parViewMode;
 
-			switch(prvCheckedMenuItem)
+			switch(prvViewMode)
 			{
 				case ViewModes.vuMetersView:
                     if (prvIsValid())
@@ -1088,8 +1082,8 @@ namespace LoggerPlugin
 
 		private void prvHideSinglePageView()
 		{
-			panel1.Visible= false;
-			panel1.Controls.Clear();
+			prvSinglePagePanel.Visible= false;
+			prvSinglePagePanel.Controls.Clear();
 		}
 
 		private void prvHideMultiPageView()
@@ -1102,7 +1096,7 @@ namespace LoggerPlugin
 
 		private void prvShowSinglePageView()
 		{
-			prvComputeInternalSizes(panel1.Width, panel1.Height);
+			prvComputeInternalSizes(prvSinglePagePanel.Width, prvSinglePagePanel.Height);
 
             for (int i = 0; i < prvChannelsNumber; i++)
             {
@@ -1112,17 +1106,17 @@ namespace LoggerPlugin
                 int locLinesNumber = locChannel.pubLinesNumber;
                 VuMeter[] locVuMeter = locChannel.pubLevel;
                 for (int j = 0; j < locLinesNumber; j++)
-                    panel1.Controls.Add(locVuMeter[j]);
+                    prvSinglePagePanel.Controls.Add(locVuMeter[j]);
             }
 
-			if(prvLoggerModel != null) panel1.Controls.Add(prvLoggerModelLabel);
-			if(prvAppVersion != null) panel1.Controls.Add(prvAppVersionLabel);
-			if(prvCmpVersion != null) panel1.Controls.Add(prvCmpVersionLabel);
-			if(prvDrvVersion != null) panel1.Controls.Add(prvDrvVersionLabel);
-			if(prvFrmVersion != null) panel1.Controls.Add(prvFrmVersionLabel);
-			if(prvHrdVersion != null) panel1.Controls.Add(prvHrdVersionLabel);
+			if(prvLoggerModel != null) prvSinglePagePanel.Controls.Add(prvLoggerModelLabel);
+			if(prvAppVersion != null) prvSinglePagePanel.Controls.Add(prvAppVersionLabel);
+			if(prvCmpVersion != null) prvSinglePagePanel.Controls.Add(prvCmpVersionLabel);
+			if(prvDrvVersion != null) prvSinglePagePanel.Controls.Add(prvDrvVersionLabel);
+			if(prvFrmVersion != null) prvSinglePagePanel.Controls.Add(prvFrmVersionLabel);
+			if(prvHrdVersion != null) prvSinglePagePanel.Controls.Add(prvHrdVersionLabel);
 
-            panel1.Visible = true;
+            prvSinglePagePanel.Visible = true;
 		}
 
 		private void prvShowItemMultiPageView()
@@ -1187,7 +1181,7 @@ namespace LoggerPlugin
 			prvLoggerPluginConfig.pubWriteSettings();
 		}
 
-		private void panel1_SizeChanged(object sender, System.EventArgs e) {
+		private void prvSinglePagePanel_SizeChanged(object sender, System.EventArgs e) {
 			if(prvIsICommonParametersValid() && prvIsInit()) {
 				prvComputeInternalSizes(((System.Windows.Forms.Panel)sender).Width, ((System.Windows.Forms.Panel)sender).Height);
             }
@@ -1223,25 +1217,25 @@ namespace LoggerPlugin
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.panel1 = new System.Windows.Forms.Panel();
+			this.prvSinglePagePanel = new System.Windows.Forms.Panel();
 			this.SuspendLayout();
 			// 
-			// panel1
+			// prvSinglePagePanel
 			// 
-			this.panel1.BackColor = System.Drawing.SystemColors.Control;
-			this.panel1.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-			this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.panel1.ForeColor = System.Drawing.Color.White;
-			this.panel1.Location = new System.Drawing.Point(0, 0);
-			this.panel1.Name = "panel1";
-			this.panel1.Size = new System.Drawing.Size(256, 152);
-			this.panel1.TabIndex = 1;
-			this.panel1.SizeChanged += new System.EventHandler(panel1_SizeChanged);
-			this.panel1.Visible = false;
+			this.prvSinglePagePanel.BackColor = System.Drawing.SystemColors.Control;
+			this.prvSinglePagePanel.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+			this.prvSinglePagePanel.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.prvSinglePagePanel.ForeColor = System.Drawing.Color.White;
+			this.prvSinglePagePanel.Location = new System.Drawing.Point(0, 0);
+			this.prvSinglePagePanel.Name = "prvSinglePagePanel";
+			this.prvSinglePagePanel.Size = new System.Drawing.Size(256, 152);
+			this.prvSinglePagePanel.TabIndex = 1;
+			this.prvSinglePagePanel.SizeChanged += new System.EventHandler(prvSinglePagePanel_SizeChanged);
+			this.prvSinglePagePanel.Visible = false;
 			// 
 			// CLoggerControl
 			// 
-			this.Controls.Add(this.panel1);
+			this.Controls.Add(this.prvSinglePagePanel);
 			this.Name = "CLoggerControl";
 			this.Size = new System.Drawing.Size(256, 152);
 			this.ResumeLayout(false);

@@ -9,7 +9,7 @@ using ConfigPluginTypes;
 namespace LoggerPlugin {
     public class CPlugin : MarshalByRefObject, IPlugin, IReflectionEvent, ILoggerPluginControl, IConfigPluginControl, IConfigNotificator {
 
-        CLoggerControl pubLoggerControl = null;
+        CLoggerControl prvLoggerControl = null;
         IReflectionControl prvIReflectionControl = null;
         ICommon prvICommon = null;
         ILoggerConfig prvILoggerConfig = null;
@@ -41,9 +41,9 @@ namespace LoggerPlugin {
                 newControl.pubSetCommonInterface(prvICommon);
                 newControl.pubInitializeControl();
                 newControl.pubSetLoggerConfigInterface(prvILoggerConfig);
-                pubLoggerControl = newControl;
+                prvLoggerControl = newControl;
             }
-            return pubLoggerControl;
+            return prvLoggerControl;
         }
 
         public string GetCaption() {
@@ -58,9 +58,9 @@ namespace LoggerPlugin {
         /// Null until a control exists or after release.
         /// </summary>
         public MenuItem[] GetMenu() {
-            if (pubLoggerControl == null)
+            if (prvLoggerControl == null)
                 return null;
-            return pubLoggerControl.pubGetMenuItems();
+            return prvLoggerControl.pubGetMenuItems();
         }
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace LoggerPlugin {
         /// </summary>
         public void ReleasePlugin() {
 
-            if (pubLoggerControl != null) {
-                pubLoggerControl.Dispose();
-                pubLoggerControl = null;
+            if (prvLoggerControl != null) {
+                prvLoggerControl.Dispose();
+                prvLoggerControl = null;
             }
 
         }
@@ -87,14 +87,14 @@ namespace LoggerPlugin {
         /// (calls 0, 50, 100, ...), because the counter starts at 0 and wraps at 50.
         /// </summary>
         public void CheckControl() {
-            if (pubLoggerControl != null) {
+            if (prvLoggerControl != null) {
                 if (_configReloadSkip == 0)
-                    pubLoggerControl.reloadConfig();
+                    prvLoggerControl.reloadConfig();
                 _configReloadSkip = (_configReloadSkip + 1) % 50;
                 // Re-attaches the stored config interface if the control has none.
                 if (prvILoggerConfig != null)
-                    if (pubLoggerControl.pubIfLoggerConfigInterfaceNull())
-                        pubLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
+                    if (prvLoggerControl.pubIfLoggerConfigInterfaceNull())
+                        prvLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
             }
         }
 
@@ -108,8 +108,8 @@ namespace LoggerPlugin {
         /// </summary>
         public void Connected(string parConnectionName) {
             if (parConnectionName == "ConfigPluginConnection")
-                if (pubLoggerControl != null)
-                    pubLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
+                if (prvLoggerControl != null)
+                    prvLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
         }
 
         #endregion IPlugin Members
@@ -122,49 +122,49 @@ namespace LoggerPlugin {
         /// the control is read once, as ReleasePlugin may clear the field meanwhile.
         /// </summary>
         public void pubLevelArrayEvent(int parChannelNumber, object parLevelArray) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLevelArrayEvent(parChannelNumber, parLevelArray); }));
         }
 
         public void pubLevelEvent(LevelEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLevelEvent(locEvent); }));
         }
 
         public void pubTrigerLevelEvent(TrigerLevelEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubTrigerLevelEvent(locEvent); }));
         }
 
         public void pubVoxModeEvent(VoxModeEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubVoxModeEvent(locEvent); }));
         }
 
         public void pubChannelInfoEvent(ChannelInfoEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubChannelInfoEvent(locEvent); }));
         }
 
         public void pubAllocatedSpaceEvent(AllocatedSpaceEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubAllocatedSpaceEvent(locEvent); }));
         }
 
         public void pubLocalPathEvent(LocalPathEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLocalPathEvent(locEvent); }));
         }
 
         public void pubLineNameEvent(LineNameEventArgs locEvent) {
-            CLoggerControl locControl = pubLoggerControl;
+            CLoggerControl locControl = prvLoggerControl;
             if (locControl != null)
                 locControl.BeginInvoke(new MethodInvoker(delegate { locControl.pubLineNameEvent(locEvent); }));
         }
@@ -185,8 +185,8 @@ namespace LoggerPlugin {
         /// </summary>
         public void pubSetReflectionControlInterface(IReflectionControl parReflectionControl) {
             prvIReflectionControl = parReflectionControl;
-            if (pubLoggerControl != null)
-                pubLoggerControl.pubSetReflectionControlInterface(prvIReflectionControl);
+            if (prvLoggerControl != null)
+                prvLoggerControl.pubSetReflectionControlInterface(prvIReflectionControl);
         }
 
         public void pubSetPurgeControlInterface(IPurgeControl parPurgeControl) {
@@ -194,13 +194,13 @@ namespace LoggerPlugin {
 
         public void pubSetCommonInterface(ICommon parICommon) {
             prvICommon = parICommon;
-            if (pubLoggerControl != null)
-                pubLoggerControl.pubSetCommonInterface(prvICommon);
+            if (prvLoggerControl != null)
+                prvLoggerControl.pubSetCommonInterface(prvICommon);
         }
 
         public void pubValidate() {
-            if (pubLoggerControl != null)
-                pubLoggerControl.pubValidate();
+            if (prvLoggerControl != null)
+                prvLoggerControl.pubValidate();
         }
 
         #endregion ILoggerPluginControl Members
@@ -211,8 +211,8 @@ namespace LoggerPlugin {
         /// </summary>
         public void pubSetLoggerConfigInterface(ConfigPluginTypes.ILoggerConfig parILoggerConfig) {
             prvILoggerConfig = parILoggerConfig;
-            if (pubLoggerControl != null)
-                pubLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
+            if (prvLoggerControl != null)
+                prvLoggerControl.pubSetLoggerConfigInterface(prvILoggerConfig);
         }
 
         public void pubCheckConfiguration() {
