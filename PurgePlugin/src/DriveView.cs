@@ -82,14 +82,14 @@ namespace PurgePlugin {
 				return AllocAnalysisResult.Uninitialized;
 			}
 
-            int defrecord = RecordingsUsage + FreeSpace - MinFreeSpace;
+            int recordsSpace = RecordingsUsage + FreeSpace - MinFreeSpace;
 
             // Zero would divide by zero; a negative total gives a negative ratio and is also
             // reported as NoRoom below.
-            if( defrecord == 0 )
+            if( recordsSpace == 0 )
                 return AllocAnalysisResult.NoRoom;
 
-            float ratio = (float)AllocatedSpace / (float)defrecord;
+            float ratio = (float)AllocatedSpace / recordsSpace;
 
             if( ratio < 0 )
                 return AllocAnalysisResult.NoRoom;
@@ -255,7 +255,7 @@ namespace PurgePlugin {
             // The initial text is replaced at once by the Uninitialized notice.
             lblAllocWarning = CreateLabel(new Point(0, height), "Warning: alocated space is too high, please reduce it or press adjust button to do it in automatic mode...");
             this.Controls.Add(lblAllocWarning);
-            lblAllocWarning.ForeColor = System.Drawing.Color.FromArgb((int)(((byte)(255))), (int)(((byte)(50))), (int)(((byte)(0))));
+            lblAllocWarning.ForeColor = System.Drawing.Color.FromArgb(255, 50, 0);
             lblAllocWarning.MaximumSize = new Size(230, 1000);
         }
 

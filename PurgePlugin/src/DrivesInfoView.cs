@@ -63,12 +63,11 @@ namespace PurgePlugin
                 driveviews[i].AllocatedSpace = allocatedSpace;
                 driveviews[i].AutoAlloc = getAutoAlloc(i);
 
-                DriveView dw = driveviews[i];
                 // Copied into a local so each handler keeps its own drive index instead of the
                 // shared loop variable.
                 int index = i;
-                dw.AdjustClick += delegate { driveviews_AdjustClick(index); };
-                dw.AutoAllocChanged += delegate(bool value) { driveviews_AutoAllocChanged( index, value ); };
+                driveviews[i].AdjustClick += delegate { driveviews_AdjustClick(index); };
+                driveviews[i].AutoAllocChanged += delegate(bool value) { driveviews_AutoAllocChanged( index, value ); };
 
                 this.Controls.Add(driveviews[i]);
             }
@@ -113,7 +112,7 @@ namespace PurgePlugin
             int allocatedSpace = purgeInfo.pubGetAllocSpace(index);
             int recordsSpace = usedSpace + freeSpace - minFreeSpace;
             // An allocatedSpace of zero makes the ratio infinite or NaN.
-            float allocationRatio = (float)recordsSpace / (float)allocatedSpace;
+            float allocationRatio = (float)recordsSpace / allocatedSpace;
             ArrayList paramValuesList = new ArrayList();
 
             // A line belongs to this drive when its storage path setting name equals the drive's.
@@ -126,7 +125,7 @@ namespace PurgePlugin
                     paramValue.pubParameterName = "MaxMegaBytes";
 
 					// For safety reasons we change a bit less than estimated.
-					int maxmb = (int)((double)0.81 * allocationRatio * purgeInfo.pubGetLineAllocSpace( 0, i ));
+					int maxmb = (int)(0.81 * allocationRatio * purgeInfo.pubGetLineAllocSpace( 0, i ));
 
 					// Keeps every limit at least 1 MB, so a line is never set to zero or a
 					// negative size.

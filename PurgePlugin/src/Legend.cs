@@ -87,19 +87,19 @@ namespace PurgePlugin {
         private void InitControls()
         {
             int height = 0;
-            int width = 20;
+            int rowHeight = 20;
 
             this.Controls.Add(prvAllocLabel = CreateLabel(new Point(45, 0)));
             this.Controls.Add(prvAllocPanel = CreatePanel(new Point(0, 0), global::PurgePlugin.Resource1.allocated_, Color.FromArgb(0, 130, 0)));
-            height += width;
+            height += rowHeight;
 
             this.Controls.Add(prvActRecUsgLabel = CreateLabel(new Point(45, height)));
             this.Controls.Add(prvActRecUsgPanel = CreatePanel(new Point(0, height), global::PurgePlugin.Resource1.records_, Color.FromArgb(0, 130, 0)));
-            height += width;
+            height += rowHeight;
 
             this.Controls.Add(prvOtherFilesUsgLabel = CreateLabel(new Point(45, height)));
             this.Controls.Add(prvOtherFilesUsgPanel = CreatePanel(new Point(0, height), global::PurgePlugin.Resource1.other_, Color.FromArgb(160, 160, 160)));
-            height += width;
+            height += rowHeight;
 
             this.Controls.Add(prvFreeSpaceLabel = CreateLabel(new Point(45, height)));
             this.Controls.Add(prvFreeSpacePanel = CreatePanel(new Point(0, height), global::PurgePlugin.Resource1.free_, Color.FromArgb(110, 110, 110)));
