@@ -162,7 +162,7 @@ namespace F16WGainWPF
         {
             get
             {
-                return (Boolean)(chkALC.IsChecked == true);
+                return chkALC.IsChecked == true;
             }
             set
             {
@@ -183,7 +183,7 @@ namespace F16WGainWPF
         {
             get
             {
-                return (Boolean)(chkBoost.IsChecked == true);
+                return chkBoost.IsChecked == true;
             }
             set
             {
@@ -203,7 +203,7 @@ namespace F16WGainWPF
         private void chkALC_Checked(object sender, RoutedEventArgs e)
         {
             // Wired to both Checked and Unchecked, so this runs on every toggle.
-            Boolean v = (Boolean)(chkALC.IsChecked == true);
+            Boolean v = chkALC.IsChecked == true;
             sliGain.IsEnabled = lblGainValue.IsEnabled = !v; // disable gain slider & gain value when ALC is ON
             if (null != ALCChanged)
             {
@@ -220,7 +220,7 @@ namespace F16WGainWPF
         {
             if (null != BoostChanged)
             {
-                BoostChanged(this, (Boolean)(chkBoost.IsChecked == true));
+                BoostChanged(this, chkBoost.IsChecked == true);
             }
         }
 
@@ -229,7 +229,7 @@ namespace F16WGainWPF
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void btnApply_Click(object sender, RoutedEventArgs e)
         {
             if (null != ApplySettings)
             {
@@ -242,7 +242,7 @@ namespace F16WGainWPF
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void btnRevert_Click(object sender, RoutedEventArgs e)
         {
             if (null != RevertSettings)
             {

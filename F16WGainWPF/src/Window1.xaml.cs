@@ -351,8 +351,8 @@ namespace F16WGainWPF
                     {
                         writeWolfson(lineIndex, wmc[j]);
                     }
-                    writeWolfson(lineIndex, (Int32)(settings.gains[lineIndex].alc ? 16696 : 16440)); // ALC on/off
-                    writeWolfson(lineIndex, (Int32)(settings.gains[lineIndex].boost ? 24320 : 24064)); // BOOST on/off
+                    writeWolfson(lineIndex, settings.gains[lineIndex].alc ? 16696 : 16440); // ALC on/off
+                    writeWolfson(lineIndex, settings.gains[lineIndex].boost ? 24320 : 24064); // BOOST on/off
                     // gcmds is indexed by slider position, so positions 0..12 use only its first
                     // 13 entries. These three writes after the fixed sequence are the "+3" in
                     // totalCommands.
