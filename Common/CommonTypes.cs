@@ -37,7 +37,7 @@ namespace CommonTypes {
 	/// <summary>
 	/// Settings that apply to the whole process.
 	/// </summary>
-	public class CGlobalministManager {
+	public class CGlobalSettingsManager {
 		/// <summary>
 		/// With parCheckOnly, tells whether parValue names a time zone this machine knows; without
 		/// it, also makes it this process's time zone. False when unknown.

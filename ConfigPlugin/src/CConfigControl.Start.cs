@@ -72,8 +72,8 @@ namespace ConfigPlugin
                         // The first call passes true and the second false, and the second runs
                         // only if the first succeeded; any exception or false result makes start
                         // fail.
-                        res = CGlobalministManager.pubSetTimeZoneValue(paramValue, true);
-                        if (res == true) res = CGlobalministManager.pubSetTimeZoneValue(paramValue, false);
+                        res = CGlobalSettingsManager.pubSetTimeZoneValue(paramValue, true);
+                        if (res == true) res = CGlobalSettingsManager.pubSetTimeZoneValue(paramValue, false);
                     }
                     catch (Exception)
                     {

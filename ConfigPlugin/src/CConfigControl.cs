@@ -42,14 +42,14 @@ namespace ConfigPlugin
         /// pubIndexableSectionCount running 0, 1, 2, and so on. Several loops below depend on this
         /// order.
         /// </summary>
-        public FullSectionInfo[] prvFullSectionInfo;
+        public FullSectionInfo[] pubFullSectionInfo;
         /// <summary>
-        /// This is the count of entries in prvFullSectionInfo, not the count of distinct section
+        /// This is the count of entries in pubFullSectionInfo, not the count of distinct section
         /// names.
         /// </summary>
-        public int prvSectionNumber = 0;
-        public Dependency_Info[] prvDependencyInfo;
-        public int prvDependencyNumber = 0;
+        public int pubSectionNumber = 0;
+        public Dependency_Info[] pubDependencyInfo;
+        public int pubDependencyNumber = 0;
         /// <summary>
         /// Set by edits that need saving. Save, reload and restore clear it.
         /// </summary>
@@ -76,12 +76,12 @@ namespace ConfigPlugin
         private MenuItem prvCopyToSectionsMenuItem = new MenuItem("Copy to sections...");
         private bool prvFullMode = false;
         /// <summary>
-        /// Maps a combo box item index to an index in prvFullSectionInfo, because hidden sections
+        /// Maps a combo box item index to an index in pubFullSectionInfo, because hidden sections
         /// get no item. For example, if entry 1 is hidden, item 1 maps to entry 2.
         /// </summary>
         private int[] prvComboBoxIndexToSummaryTableIndex;
         /// <summary>
-        /// Index into prvFullSectionInfo of the section shown in the property grid. The value -1
+        /// Index into pubFullSectionInfo of the section shown in the property grid. The value -1
         /// means none is shown, and setting the grid section then does nothing.
         /// </summary>
         private int prvCurrentSummarySection = -1;
@@ -142,7 +142,7 @@ namespace ConfigPlugin
         /// </summary>
         private void prvMISummaryTableSettings_Click(object sender, System.EventArgs e)
         {
-            SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.prvFullSectionInfo, this.prvSectionNumber, this.prvFullMode, true, "Summary Table");
+            SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.pubFullSectionInfo, this.pubSectionNumber, this.prvFullMode, true, "Summary Table");
             locSummaryTableConfigForm.ShowDialog();
             locSummaryTableConfigForm.Dispose();
             prvResetSummaryTable();
@@ -157,7 +157,7 @@ namespace ConfigPlugin
         /// </summary>
         private void prvMIPropertyGridSettings_Click(object sender, System.EventArgs e)
         {
-            SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.prvFullSectionInfo, this.prvSectionNumber, this.prvFullMode, false, "Configuration");
+            SummaryTableConfigForm locSummaryTableConfigForm = new SummaryTableConfigForm(this.prvConfigControlSettings, this.pubFullSectionInfo, this.pubSectionNumber, this.prvFullMode, false, "Configuration");
             locSummaryTableConfigForm.ShowDialog();
             locSummaryTableConfigForm.Dispose();
             prvSetCurrentSectionInThePropertyGrid();
@@ -191,7 +191,7 @@ namespace ConfigPlugin
 
       
         /// <summary>
-        /// Order matters. The old grids must be removed while prvFullSectionInfo still holds them,
+        /// Order matters. The old grids must be removed while pubFullSectionInfo still holds them,
         /// because prvGetSectionsInfo replaces the array. Dependencies and sections must be loaded
         /// before the tables are built.
         /// </summary>
@@ -240,15 +240,15 @@ namespace ConfigPlugin
             int locCount = 0;
             // Find the section entry that owns this table style. Only count-0 entries of enabled
             // sections own one.
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                if ( prvFullSectionInfo[locCount].pubSummaryDataGridTableStyle == locTableStyle)
+                if ( pubFullSectionInfo[locCount].pubSummaryDataGridTableStyle == locTableStyle)
                     break;
                 locCount++;
             }
-            if ( locCount < prvSectionNumber)
+            if ( locCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locCount];
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locParameterNumber = locFullSectionInfo.pubParameter_Info.Length;
                 int locCount1 = 0;
@@ -271,7 +271,7 @@ namespace ConfigPlugin
                     // first instance and the width differs.
                     if ( locParameterSettings.pubCellSize.Width != locColumn.Width && locFullSectionInfo.pubIndexableSectionCount == 0 || !locSectionSettings.pubEnable)
                     {
-                        this.prvFullSectionInfo[locCount].pubSummaryDataGrid.Width += (locColumn.Width - locParameterSettings.pubCellSize.Width);
+                        this.pubFullSectionInfo[locCount].pubSummaryDataGrid.Width += (locColumn.Width - locParameterSettings.pubCellSize.Width);
                         locParameterSettings.pubCellSize.Width = locColumn.Width;
                     }
                 }
@@ -297,9 +297,9 @@ namespace ConfigPlugin
             prvSummaryDataSet.Reset();
 
             int locCount = 0;
-            while ( locCount < this.prvSectionNumber)
+            while ( locCount < this.pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locCount];
                 // Only the first instance of a section owns a grid, so only those entries are
                 // removed.
                 if ( locFullSectionInfo.pubIndexableSectionCount == 0 && locFullSectionInfo.pubSummaryDataGrid != null)
@@ -322,7 +322,7 @@ namespace ConfigPlugin
         {
             // The guard comes before the thread check, so an empty configuration never needs to
             // marshal.
-            if ( prvSectionNumber == 0)
+            if ( pubSectionNumber == 0)
                 return;
         
             int locWidth = 0;
@@ -339,9 +339,9 @@ namespace ConfigPlugin
             prvSummaryTablePanel.SuspendLayout();
 
             int locTableCount = 0;
-            while ( locTableCount < prvSectionNumber)
+            while ( locTableCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locTableCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locTableCount];
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locSectionIndex = prvConfigControlSettings.pubFindSection(locSectionName);
                 SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locSectionIndex];
@@ -369,14 +369,14 @@ namespace ConfigPlugin
                         int locParameterSettingsIndex = locSectionSettings.pubFindParameter(locFullSectionInfo.pubParameter_Info[locCount1].pubParameterAlias);
                         ParameterSettings locParameterSettings = (ParameterSettings) locSectionSettings.pubParameters[locParameterSettingsIndex];
 
-                        DataGridTextBoxColumn locDataGridTextBoxColumn1 = new System.Windows.Forms.DataGridTextBoxColumn();
-                        locDataGridTextBoxColumn1.WidthChanged += new System.EventHandler( Column_WidthChanged);
-                        locDataGridTextBoxColumn1.Format = "";
-                        locDataGridTextBoxColumn1.FormatInfo = null;
-                        locDataGridTextBoxColumn1.HeaderText = locParameter_Info.pubParameterAlias;
-                        locDataGridTextBoxColumn1.MappingName = locParameter_Info.pubParameterAlias;
-                        locDataGridTextBoxColumn1.Width = locParameterSettings.pubCellSize.Width;
-                        locTextBoxColumnArray[locCount1] = locDataGridTextBoxColumn1;
+                        DataGridTextBoxColumn locDataGridTextBoxColumn = new System.Windows.Forms.DataGridTextBoxColumn();
+                        locDataGridTextBoxColumn.WidthChanged += new System.EventHandler( Column_WidthChanged);
+                        locDataGridTextBoxColumn.Format = "";
+                        locDataGridTextBoxColumn.FormatInfo = null;
+                        locDataGridTextBoxColumn.HeaderText = locParameter_Info.pubParameterAlias;
+                        locDataGridTextBoxColumn.MappingName = locParameter_Info.pubParameterAlias;
+                        locDataGridTextBoxColumn.Width = locParameterSettings.pubCellSize.Width;
+                        locTextBoxColumnArray[locCount1] = locDataGridTextBoxColumn;
                         // A column is visible only when the logger enables the parameter, the
                         // parameter is not private unless full mode is on, and the user settings
                         // enable it. The same test appears in prvFillSummaryDataTables and must
@@ -437,21 +437,21 @@ namespace ConfigPlugin
                     prvSummaryTablePanel.Controls.Add(locDataGrid);
                     ((System.ComponentModel.ISupportInitialize)(locDataGrid)).EndInit();
 
-                    prvFullSectionInfo[locTableCount].pubSummaryDataGrid = locDataGrid;
-                    prvFullSectionInfo[locTableCount].pubSummaryDataGridTableStyle = locDataGridTableStyle;
+                    pubFullSectionInfo[locTableCount].pubSummaryDataGrid = locDataGrid;
+                    pubFullSectionInfo[locTableCount].pubSummaryDataGridTableStyle = locDataGridTableStyle;
                 }
                 // This runs for every entry. A later instance inherits the table assigned to the
                 // entry before it, which is its first instance, because instances are adjacent. A
                 // disabled section gets null.
-                prvFullSectionInfo[locTableCount].pubSummaryDataTable = locDataTable;
+                pubFullSectionInfo[locTableCount].pubSummaryDataTable = locDataTable;
                 locTableCount++;
             }
 
             // Second pass: give every grid the widest width so they line up in one column.
             locTableCount = 0;
-            while ( locTableCount < prvSectionNumber)
+            while ( locTableCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locTableCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locTableCount];
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locSectionIndex = prvConfigControlSettings.pubFindSection(locSectionName);
                 SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locSectionIndex];
@@ -469,7 +469,7 @@ namespace ConfigPlugin
         /// </summary>
         private void prvFillSummaryDataTables()
         {
-            if ( prvSectionNumber == 0)
+            if ( pubSectionNumber == 0)
                 return;
 
             if ( prvSummaryTablePanel.InvokeRequired)
@@ -484,9 +484,9 @@ namespace ConfigPlugin
             // enable flag.
             bool locIndexable = true;
             int locCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locCount];
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locSectionIndex = prvConfigControlSettings.pubFindSection(locSectionName);
                 SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locSectionIndex];
@@ -526,9 +526,9 @@ namespace ConfigPlugin
             // Each new grid is bound once its table is filled: Mono's DataGrid, bound before the
             // first row is added once the window exists, loses that row and its current cell.
             locCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locCount];
                 if ( locFullSectionInfo.pubSummaryDataGrid != null && locFullSectionInfo.pubSummaryDataGrid.DataSource == null)
                 {
                     DataView locDataView = new DataView(locFullSectionInfo.pubSummaryDataTable);
@@ -546,19 +546,19 @@ namespace ConfigPlugin
         /// </summary>
         private void prvGetSectionsInfo()
         {
-            prvSectionNumber = prvILoggerConfig.GetSectionNumber();
+            pubSectionNumber = prvILoggerConfig.GetSectionNumber();
             
-            if ( prvSectionNumber < 1)
+            if ( pubSectionNumber < 1)
                 return;
             // The map gets one slot per entry, which is its upper bound, because the combo box
             // never lists more items than there are entries.
-            prvFullSectionInfo = new FullSectionInfo[prvSectionNumber];
-            this.prvComboBoxIndexToSummaryTableIndex = new int[prvSectionNumber];
+            pubFullSectionInfo = new FullSectionInfo[pubSectionNumber];
+            this.prvComboBoxIndexToSummaryTableIndex = new int[pubSectionNumber];
             int locCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
                 FullSectionInfo locFullSectionInfo = new FullSectionInfo( this.prvILoggerConfig.GetSectionInfo(locCount));
-                prvFullSectionInfo[locCount] = locFullSectionInfo;
+                pubFullSectionInfo[locCount] = locFullSectionInfo;
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 
                 // A negative parameter number leaves the entry without a parameter array. Loops
@@ -581,8 +581,8 @@ namespace ConfigPlugin
                     int locCount1 = 1;
                     while ( locCount1 < locParameterNumber)
                     {
-                        prvFullSectionInfo[locCount].pubParameter_Info[locCount1] = new FullParameter_Info( this.prvILoggerConfig.GetParameter_Info(locCount, locCount1-1));
-                        prvFullSectionInfo[locCount].pubParameter_Info[locCount1].pubCount = locCount1-1;
+                        pubFullSectionInfo[locCount].pubParameter_Info[locCount1] = new FullParameter_Info( this.prvILoggerConfig.GetParameter_Info(locCount, locCount1-1));
+                        pubFullSectionInfo[locCount].pubParameter_Info[locCount1].pubCount = locCount1-1;
                         locCount1++;
                     }
                 }
@@ -595,18 +595,18 @@ namespace ConfigPlugin
 
         private void prvGetDependencyInfo()
         {
-            prvDependencyNumber = prvILoggerConfig.GetDependencyNumber();
+            pubDependencyNumber = prvILoggerConfig.GetDependencyNumber();
            
             // With zero dependencies the previous array is kept. prvCheckDependency only checks it
             // for null.
-            if ( prvDependencyNumber == 0)
+            if ( pubDependencyNumber == 0)
                 return;
 
-            prvDependencyInfo = new Dependency_Info[prvDependencyNumber];
+            pubDependencyInfo = new Dependency_Info[pubDependencyNumber];
             int locCount = 0;
-            while ( locCount < prvDependencyNumber)
+            while ( locCount < pubDependencyNumber)
             {
-                prvDependencyInfo[locCount] = prvILoggerConfig.GetDependency_Info(locCount);
+                pubDependencyInfo[locCount] = prvILoggerConfig.GetDependency_Info(locCount);
                 locCount++;
             }
         }
@@ -617,7 +617,7 @@ namespace ConfigPlugin
         /// </summary>
         private void prvUpdateParameterInTheSummaryTable(int parSectionCount, int parParameterCount)
         {
-            FullSectionInfo locFullSectionInfo = prvFullSectionInfo[parSectionCount];
+            FullSectionInfo locFullSectionInfo = pubFullSectionInfo[parSectionCount];
             FullParameter_Info locFullParameter_Info = locFullSectionInfo.pubParameter_Info[parParameterCount];
             string locParameterAlias = locFullParameter_Info.pubParameterAlias;
             DataTable locDataTable = locFullSectionInfo.pubSummaryDataTable;
@@ -654,7 +654,7 @@ namespace ConfigPlugin
             {
                 ArrayList locSaveArray = new ArrayList();
                 
-                FullSectionInfo[] locFullSectionInfo = prvFullSectionInfo;
+                FullSectionInfo[] locFullSectionInfo = pubFullSectionInfo;
                 int locCount = 0;
                 while ( locCount < locFullSectionInfo.Length)
                 {
@@ -686,7 +686,7 @@ namespace ConfigPlugin
                 if ( !prvILoggerConfig.SetParameterValues( locSaveArray))
                     return false;
                 foreach ( Parameter_Value locSavedValue in locSaveArray)
-                    prvFullSectionInfo[locSavedValue.pubSectionCount].pubParameter_Info[locSavedValue.pubParameterCount+1].pubParameterOldValue = locSavedValue.pubParameterValue;
+                    pubFullSectionInfo[locSavedValue.pubSectionCount].pubParameter_Info[locSavedValue.pubParameterCount+1].pubParameterOldValue = locSavedValue.pubParameterValue;
                 prvSomeParameterWasChanged = false;
 
                 return true;
@@ -704,9 +704,9 @@ namespace ConfigPlugin
             if ( prvSomeParameterWasChanged)
             {
                 int locCount = 0;
-                while ( locCount < prvSectionNumber)
+                while ( locCount < pubSectionNumber)
                 {
-                    FullSectionInfo locCurrentFullSectionInfo = prvFullSectionInfo[locCount];
+                    FullSectionInfo locCurrentFullSectionInfo = pubFullSectionInfo[locCount];
                     string locSectionName = locCurrentFullSectionInfo.pubSectionName;
                     int locParameterNumber = locCurrentFullSectionInfo.pubParameter_Info.Length;
                     int locCount1 = 0;
@@ -1018,12 +1018,12 @@ namespace ConfigPlugin
         }
 
         /// <summary>
-        /// Expects prvSectionNumber and prvFullSectionInfo to be loaded already. Each step is
+        /// Expects pubSectionNumber and pubFullSectionInfo to be loaded already. Each step is
         /// isolated so one failure does not block the menus.
         /// </summary>
         public void pubInitializeControl()
         {
-            this.prvComboBoxIndexToSummaryTableIndex = new int[prvSectionNumber];
+            this.prvComboBoxIndexToSummaryTableIndex = new int[pubSectionNumber];
            
             prvSomeParameterWasChanged = false;
             prvSaveButton.Enabled = false;
@@ -1092,7 +1092,7 @@ namespace ConfigPlugin
                     if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
                         // pubParameterCount is a logger index, so + 1 finds the slot.
-                        string locParameterName = prvFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
+                        string locParameterName = pubFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
@@ -1126,7 +1126,7 @@ namespace ConfigPlugin
                     // Only a value that went to the section shown reaches its descriptor.
                     if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
-                        string locParameterName = prvFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
+                        string locParameterName = pubFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
@@ -1159,7 +1159,7 @@ namespace ConfigPlugin
                         continue;
                     if ( prvCurrentSummarySection == locParameter_Value.pubSectionCount)
                     {
-                        string locParameterName = prvFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
+                        string locParameterName = pubFullSectionInfo[locParameter_Value.pubSectionCount].pubParameter_Info[locParameter_Value.pubParameterCount+1].pubParameterName.ToLower();
                         int locCount1 = 0;
                         while (locCount1 < prvPropertiesDescriptor.Count)
                         {
@@ -1183,14 +1183,14 @@ namespace ConfigPlugin
         /// </summary>
         public void prvCheckDependency( int parSectionCount, int parParameterCount)
         {
-            if ( prvDependencyInfo == null)
+            if ( pubDependencyInfo == null)
                 return;
-            string locSectionName = prvFullSectionInfo[parSectionCount].pubSectionName.ToLower();
-            string locParameterName = prvFullSectionInfo[parSectionCount].pubParameter_Info[parParameterCount+1].pubParameterName.ToLower();
+            string locSectionName = pubFullSectionInfo[parSectionCount].pubSectionName.ToLower();
+            string locParameterName = pubFullSectionInfo[parSectionCount].pubParameter_Info[parParameterCount+1].pubParameterName.ToLower();
             int locCount = 0;
-            while ( locCount < prvDependencyInfo.Length)
+            while ( locCount < pubDependencyInfo.Length)
             {
-                Dependency_Info locDependencyInfo = prvDependencyInfo[locCount];
+                Dependency_Info locDependencyInfo = pubDependencyInfo[locCount];
                 ArrayList locParameterList = locDependencyInfo.pubParameterList;
                 int locCount1 = 0;
                 while ( locCount1 < locParameterList.Count)
@@ -1279,14 +1279,14 @@ namespace ConfigPlugin
         {
             int locSectionCount = prvFindSectionByName( parDependency_Info.pubSectionName);
             int locFinalSectionCount;
-            if ( prvFullSectionInfo[locSectionCount].pubSectionName.ToLower() != prvFullSectionInfo[parSectionCount].pubSectionName.ToLower()
-                && prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
+            if ( pubFullSectionInfo[locSectionCount].pubSectionName.ToLower() != pubFullSectionInfo[parSectionCount].pubSectionName.ToLower()
+                && pubFullSectionInfo[locSectionCount].pubSectionType == "indexable")
             {
-                locFinalSectionCount = locSectionCount + prvFullSectionInfo[locSectionCount].pubIndexableSectionNumber;
+                locFinalSectionCount = locSectionCount + pubFullSectionInfo[locSectionCount].pubIndexableSectionNumber;
             }
             else
             {
-                if ( prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
+                if ( pubFullSectionInfo[locSectionCount].pubSectionType == "indexable")
                 {
                     locSectionCount = parSectionCount;
                     locFinalSectionCount = parSectionCount+1;
@@ -1303,8 +1303,8 @@ namespace ConfigPlugin
                 string locNewValue = prvDependencyFormula( parSectionCount, parDependency_Info);
                 if ( locNewValue != null)
                 {
-                    int locParameterNumber = prvFindParameterByName( prvFullSectionInfo[locSectionCount], parDependency_Info.pubParameterName);
-                    FullParameter_Info locFullParameter_Info = prvFullSectionInfo[locSectionCount].pubParameter_Info[locParameterNumber];
+                    int locParameterNumber = prvFindParameterByName( pubFullSectionInfo[locSectionCount], parDependency_Info.pubParameterName);
+                    FullParameter_Info locFullParameter_Info = pubFullSectionInfo[locSectionCount].pubParameter_Info[locParameterNumber];
                     locNewValue = locFullParameter_Info.pubValidate( locNewValue);
                     // Parameter_Value holds the logger index, so the slot index is reduced by 1.
                     locNewValueArray.Add( new Parameter_Value( locSectionCount, locParameterNumber-1, locNewValue));
@@ -1329,13 +1329,13 @@ namespace ConfigPlugin
             int locSectionCount = prvFindSectionByName( parParameter_FullName.pubSectionName);
             if ( locSectionCount == -1)
                 return null;
-            if ( prvFullSectionInfo[locSectionCount].pubSectionType == "indexable")
+            if ( pubFullSectionInfo[locSectionCount].pubSectionType == "indexable")
                 locSectionCount = parSectionCount;
-            int locParameter_Count = prvFindParameterByName( prvFullSectionInfo[locSectionCount], parParameter_FullName.pubParameterName);
+            int locParameter_Count = prvFindParameterByName( pubFullSectionInfo[locSectionCount], parParameter_FullName.pubParameterName);
             if ( locParameter_Count == -1)
                 return null;
             else
-                return prvFullSectionInfo[locSectionCount].pubParameter_Info[locParameter_Count];
+                return pubFullSectionInfo[locSectionCount].pubParameter_Info[locParameter_Count];
         }
 
         /// <summary>
@@ -1479,7 +1479,7 @@ namespace ConfigPlugin
         public bool pubSetParameterDefault( int parSectionCount, int parParameterCount, string parValue)
         {
             int locParameterCount = parParameterCount+1;
-            FullParameter_Info locFullParameter_Info = prvFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
+            FullParameter_Info locFullParameter_Info = pubFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
             if ( (locFullParameter_Info.pubParameterDefaultValue != parValue && !locFullParameter_Info.pubPresentInIniFile)
                 || locFullParameter_Info.pubParameterValue != locFullParameter_Info.pubParameterOldValue)
             {
@@ -1505,7 +1505,7 @@ namespace ConfigPlugin
         public bool pubSetParameterValue( int parSectionCount, int parParameterCount, string parValue, bool parEraseOldValue)
         {
             int locParameterCount = parParameterCount+1;
-            FullParameter_Info locFullParameter_Info = prvFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
+            FullParameter_Info locFullParameter_Info = pubFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
             if ( locFullParameter_Info.pubParameterValue != parValue)
             {
                 if ( parEraseOldValue)
@@ -1542,7 +1542,7 @@ namespace ConfigPlugin
         public bool pubSetExternalParameterValue( int parSectionCount, int parParameterCount, string parValue)
         {
             int locParameterCount = parParameterCount+1;
-            FullParameter_Info locFullParameter_Info = prvFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
+            FullParameter_Info locFullParameter_Info = pubFullSectionInfo[parSectionCount].pubParameter_Info[locParameterCount];
             if ( locFullParameter_Info.pubParameterValue != parValue)
             {
                 locFullParameter_Info.pubParameterOldValue = parValue;
@@ -1560,7 +1560,7 @@ namespace ConfigPlugin
         /// </summary>
         private void prvFillSectionComboBox()
         {
-            if ( prvSectionNumber == 0)
+            if ( pubSectionNumber == 0)
                 return;
             if ( prvSummaryTablePanel.InvokeRequired)
             {
@@ -1571,9 +1571,9 @@ namespace ConfigPlugin
             prvSectionComboBox.Items.Clear();
             int locCount = 0;
             int locItemCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                FullSectionInfo locFullSectionInfo = prvFullSectionInfo[locCount];
+                FullSectionInfo locFullSectionInfo = pubFullSectionInfo[locCount];
                 string locSectionName = locFullSectionInfo.pubSectionName;
                 int locSectionIndex = prvConfigControlSettings.pubFindSection( locSectionName);
                 SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locSectionIndex];
@@ -1617,7 +1617,7 @@ namespace ConfigPlugin
             if ( parSectionCount < 0)
                 return;
             
-            if ( parSectionCount >= this.prvSectionNumber)
+            if ( parSectionCount >= this.pubSectionNumber)
                 return;
             
             EnumParameterDescriptor.CreateEnumBuilder();
@@ -1627,7 +1627,7 @@ namespace ConfigPlugin
             
             prvPropertiesDescriptor = new PropertyDescriptorCollection(null);
             
-            FullSectionInfo locFullSectionInfo = this.prvFullSectionInfo[parSectionCount];
+            FullSectionInfo locFullSectionInfo = this.pubFullSectionInfo[parSectionCount];
             int locIndexSettings = prvConfigControlSettings.pubFindSection( locFullSectionInfo.pubSectionName);
             SectionSettings locSectionSettings = (SectionSettings) prvConfigControlSettings.pubSections[locIndexSettings];
             int locParameterNumber = locFullSectionInfo.pubParameter_Info.Length;
@@ -1869,18 +1869,18 @@ namespace ConfigPlugin
         private void SummaryDataGrid_CurrentCellChanged(object sender, System.EventArgs e)
         {
             int locCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                if ( prvFullSectionInfo[locCount].pubSummaryDataGrid == sender)
+                if ( pubFullSectionInfo[locCount].pubSummaryDataGrid == sender)
                     break;
                 locCount++;
             }
-            if ( locCount < prvSectionNumber)
+            if ( locCount < pubSectionNumber)
             {
-                if ( prvFullSectionInfo[locCount].pubSectionType == "indexable")
+                if ( pubFullSectionInfo[locCount].pubSectionType == "indexable")
                 {
-                    int locSectionNumber = prvFullSectionInfo[locCount].pubSummaryDataGrid.CurrentCell.RowNumber;
-                    int locTopSection = prvFullSectionInfo[locCount].pubIndexableSectionCount - locSectionNumber;
+                    int locSectionNumber = pubFullSectionInfo[locCount].pubSummaryDataGrid.CurrentCell.RowNumber;
+                    int locTopSection = pubFullSectionInfo[locCount].pubIndexableSectionCount - locSectionNumber;
                     locCount -= locTopSection;
                 }
                 // Re-selecting the same section does not rebuild the grid, so an unsaved grid
@@ -1899,13 +1899,13 @@ namespace ConfigPlugin
         private void SummaryDataGrid_Enter(object sender, System.EventArgs e)
         {
             int locCount = 0;
-            while ( locCount < prvSectionNumber)
+            while ( locCount < pubSectionNumber)
             {
-                if ( prvFullSectionInfo[locCount].pubSummaryDataGrid == sender)
+                if ( pubFullSectionInfo[locCount].pubSummaryDataGrid == sender)
                     break;
                 locCount++;
             }
-            if ( locCount < prvSectionNumber)
+            if ( locCount < pubSectionNumber)
             {
 
                 if ( prvCurrentSummarySection != locCount)
@@ -2059,9 +2059,9 @@ namespace ConfigPlugin
         private int prvFindSectionByName( string parSectionName)
         {
             int locCount = 0;
-            while ( locCount < prvFullSectionInfo.Length)
+            while ( locCount < pubFullSectionInfo.Length)
             {
-                if ( prvFullSectionInfo[locCount].pubSectionName.ToLower() == parSectionName.ToLower())
+                if ( pubFullSectionInfo[locCount].pubSectionName.ToLower() == parSectionName.ToLower())
                     return locCount;
                 locCount++;
             }
@@ -2112,7 +2112,7 @@ namespace ConfigPlugin
         {
             System.Collections.ArrayList locSectionsList = new ArrayList();
             System.Collections.ArrayList locSectNumberList = new ArrayList();
-            FullSectionInfo locFullSectionInfo = prvFullSectionInfo[prvCurrentSummarySection];
+            FullSectionInfo locFullSectionInfo = pubFullSectionInfo[prvCurrentSummarySection];
             string locSectionName = locFullSectionInfo.pubSectionName;
             string locIndexableParameterName = locFullSectionInfo.pubIndexableParameter;
             string locIndexableParameterAlias = prvGetParameterAlias( locFullSectionInfo, locIndexableParameterName);
@@ -2132,13 +2132,13 @@ namespace ConfigPlugin
             else
             {
                 int locCount = 0;
-                while ( locCount < prvFullSectionInfo.Length)
+                while ( locCount < pubFullSectionInfo.Length)
                 {
-                    if ( prvFullSectionInfo[locCount].pubSectionName == locSectionName)
+                    if ( pubFullSectionInfo[locCount].pubSectionName == locSectionName)
                     {
                         // Each row is the section name with its index suffix, then the indexable
                         // parameter's value. For example: "Name01               <value>".
-                        string locSectionString = locSectionName + (prvFullSectionInfo[locCount].pubIndexableSectionCount+1).ToString("D2") + "               " + prvGetParameterValue( prvFullSectionInfo[locCount], locIndexableParameterName);
+                        string locSectionString = locSectionName + (pubFullSectionInfo[locCount].pubIndexableSectionCount+1).ToString("D2") + "               " + prvGetParameterValue( pubFullSectionInfo[locCount], locIndexableParameterName);
                         locSectionsList.Add(locSectionString);
                         // This keeps the dialog's row index mapped to the entry index.
                         locSectNumberList.Add( locCount);

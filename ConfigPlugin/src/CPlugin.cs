@@ -48,10 +48,10 @@ namespace ConfigPlugin {
 
 				// The cached section and dependency arrays are shared with the panel, not copied,
 				// so the panel sees the same objects this plugin holds.
-				prvConfigControl.prvFullSectionInfo = prvFullSectionInfo;
-				prvConfigControl.prvSectionNumber = prvSectionNumber;
-				prvConfigControl.prvDependencyInfo = prvDependencyInfo;
-				prvConfigControl.prvDependencyNumber = prvDependencyNumber;
+				prvConfigControl.pubFullSectionInfo = prvFullSectionInfo;
+				prvConfigControl.pubSectionNumber = prvSectionNumber;
+				prvConfigControl.pubDependencyInfo = prvDependencyInfo;
+				prvConfigControl.pubDependencyNumber = prvDependencyNumber;
 				prvConfigControl.pubConfigurationID = prvConfigurationID;
 
 				try {
