@@ -196,7 +196,7 @@ namespace LoggerServer
 			// last subscription is removed, because the connection point is then released and set
 			// to null.
 			m_ConnectionPointContainer.FindConnectionPoint(ref tmpGUID, out tmp);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)tmp;
+			this.m_ConnectionPoint = tmp;
 			// Every Init starts a new sink list, so no sink from an earlier connection point is
 			// kept for Unadvise.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -245,15 +245,15 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
 						// Delegate equality compares target and method, so a new delegate over the
 						// same handler matches. Only the first match is removed per call.
-						if (tmpIndex.m_LevelDelegate != null && tmpIndex.m_LevelDelegate.Equals(A_1))
+						if (tmpSinkHelper.m_LevelDelegate != null && tmpSinkHelper.m_LevelDelegate.Equals(A_1))
 						{
 							// The sink leaves the list before Unadvise, so it is gone from the
 							// list even if Unadvise throws.
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							// With no subscriptions left, the connection point is released so the
 							// server holds no sink for this provider.
 							if (tmpCount == 1)
@@ -311,11 +311,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_TrigerLevelDelegate != null && tmpIndex.m_TrigerLevelDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_TrigerLevelDelegate != null && tmpSinkHelper.m_TrigerLevelDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -366,11 +366,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_VoxModeDelegate != null && tmpIndex.m_VoxModeDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_VoxModeDelegate != null && tmpSinkHelper.m_VoxModeDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -421,11 +421,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_ChannelInfoDelegate != null && tmpIndex.m_ChannelInfoDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_ChannelInfoDelegate != null && tmpSinkHelper.m_ChannelInfoDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -476,11 +476,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_AllocatedSpaceDelegate != null && tmpIndex.m_AllocatedSpaceDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_AllocatedSpaceDelegate != null && tmpSinkHelper.m_AllocatedSpaceDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -531,11 +531,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_LocalPathDelegate != null && tmpIndex.m_LocalPathDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_LocalPathDelegate != null && tmpSinkHelper.m_LocalPathDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -586,11 +586,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_LineNameDelegate != null && tmpIndex.m_LineNameDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_LineNameDelegate != null && tmpSinkHelper.m_LineNameDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -641,11 +641,11 @@ namespace LoggerServer
 					int tmpCount = m_aEventSinkHelpers.Count;
 					for (int i = 0; i < tmpCount; i++)
 					{
-						LoggerServer.IReflectionEvents_SinkHelper tmpIndex = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
-						if (tmpIndex.m_LevelArrayDelegate != null && tmpIndex.m_LevelArrayDelegate.Equals(A_1))
+						LoggerServer.IReflectionEvents_SinkHelper tmpSinkHelper = (LoggerServer.IReflectionEvents_SinkHelper)m_aEventSinkHelpers[i];
+						if (tmpSinkHelper.m_LevelArrayDelegate != null && tmpSinkHelper.m_LevelArrayDelegate.Equals(A_1))
 						{
 							this.m_aEventSinkHelpers.RemoveAt(i);
-							m_ConnectionPoint.Unadvise(tmpIndex.m_dwCookie);
+							m_ConnectionPoint.Unadvise(tmpSinkHelper.m_dwCookie);
 							if (tmpCount == 1)
 							{
 								Marshal.ReleaseComObject(this.m_ConnectionPoint);
